@@ -42,9 +42,14 @@ namespace UnityEngine
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
 
-        public T AddComponent<T>() where T : Component, new()
+        public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
+
+        /// Adds the components that the type's RequireComponent attributes name first, as Unity does.
+        public Component AddComponent(Type type)
         {
-            T c = AddComponentRaw(new T());
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(r.type) == null) AddComponent(r.type);
+            Component c = AddComponentRaw((Component)Activator.CreateInstance(type));
             if (activeInHierarchy) Scene.Awake(c);
             return c;
         }
