@@ -12,14 +12,18 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject(string name) : this(name, true) { }
+        public GameObject(string name) : this(name, false) { }
 
-        internal GameObject(string name, bool unused)
+        internal GameObject(string name, bool asset)
         {
             this.name = name;
+            isAsset = asset;
             AddComponentRaw(new Transform());
-            Scene.objects.Add(this);
+            if (!asset) Scene.objects.Add(this);
         }
+
+        /// A prefab: kept out of the scene and never awoken, only copied by Instantiate.
+        internal readonly bool isAsset;
 
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return (Transform)components[0]; } }
@@ -50,7 +54,7 @@ namespace UnityEngine
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (GetComponent(r.type) == null) AddComponent(r.type);
             Component c = AddComponentRaw((Component)Activator.CreateInstance(type));
-            if (activeInHierarchy) Scene.Awake(c);
+            if (activeInHierarchy && !isAsset) Scene.Awake(c);
             return c;
         }
 

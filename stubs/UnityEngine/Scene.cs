@@ -14,6 +14,9 @@ namespace UnityEngine
         /// The live objects, for a host or a test to read.
         public static GameObject[] Objects { get { return objects.Where(g => !g.destroyed).ToArray(); } }
 
+        /// A prefab for the host to build, as a level's assets are: outside the scene until Instantiate copies it.
+        public static GameObject Prefab(string name) { return new GameObject(name, true); }
+
         /// Empties the scene and resets time, for a fresh start.
         public static void Clear()
         {
@@ -34,7 +37,7 @@ namespace UnityEngine
 
         internal static void AwakeAll(GameObject go)
         {
-            if (!go.activeInHierarchy) return;
+            if (!go.activeInHierarchy || go.isAsset) return;
             foreach (Component c in go.components.ToArray()) Awake(c);
             foreach (Transform child in go.transform.children.ToArray()) AwakeAll(child.gameObject);
         }
