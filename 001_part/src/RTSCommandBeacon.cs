@@ -86,7 +86,8 @@ public class RTSCommandBeacon : MonoBehaviour {
 	//returns a list of candidateUnits not already Commanded by an RTSCommandBeacon
 	public ArrayList getFreeUnits(ArrayList candidateList){
 		ArrayList result = new ArrayList();
-		foreach(GameObject candidateUnit in candidateList){
+		foreach(Object candidate in candidateList){
+			GameObject candidateUnit = candidate is Component ? ((Component)candidate).gameObject : (GameObject)candidate;
 			if(candidateUnit != null){
 				if(candidateUnit.GetComponent<RTSUnit>().moveCommandBeacon == null){
 					result.Add(candidateUnit);

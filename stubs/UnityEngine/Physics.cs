@@ -98,7 +98,7 @@ namespace UnityEngine
             return Live().Where(o => o != c && o.gameObject != c.gameObject && !ignored.Contains(Pair(c, o)) && Overlap(c, o));
         }
 
-        /// The fixed step: rigidbodies move, then overlapping colliders get OnTriggerEnter/Stay or OnCollisionEnter.
+        /// The fixed step: rigidbodies move, then overlapping colliders of different hierarchies get OnTriggerEnter/Stay or OnCollisionEnter.
         internal static void Simulate(float dt)
         {
             foreach (Rigidbody r in Object.FindObjectsOfType(typeof(Rigidbody))) r.Integrate(dt);
@@ -108,7 +108,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if (a.gameObject == b.gameObject || ignored.Contains(Pair(a, b)) || !Overlap(a, b)) continue;
+                    if (a.transform.root == b.transform.root || ignored.Contains(Pair(a, b)) || !Overlap(a, b)) continue;
                     var pair = Pair(a, b);
                     now.Add(pair);
                     bool entered = !touching.Contains(pair);
