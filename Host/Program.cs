@@ -4,14 +4,15 @@
 //   event: mouse@F=x,y (mouse at screen pixel x,y from frame F), down@F=Key, up@F=Key (a KeyCode name)
 // With no events it box-selects the player's units (LeftControl), then drags Mouse0 over the ground
 // to plant a move beacon for each; they walk there and fight the enemies that come in range.
+// Mouse1 on an enemy orders the units near it to attack it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-static class Host
+public static class Host
 {
     const int GroundLayer = 8, UnitLayer = 9, BeaconLayer = 10, IgnoreRaycast = 2;
-    const string DefaultEvents = "mouse@2=200,230 down@3=LeftControl mouse@4=260,370 up@5=LeftControl " +
+    public const string DefaultEvents = "mouse@2=200,230 down@3=LeftControl mouse@4=260,370 up@5=LeftControl " +
         "mouse@8=380,285 down@9=Mouse0 mouse@10=380,300 mouse@11=380,315 up@12=Mouse0";
 
     static void Main(string[] args)
@@ -27,7 +28,7 @@ static class Host
         }
     }
 
-    static void Feed(string e, int frame)
+    public static void Feed(string e, int frame)
     {
         string[] parts = e.Split('@', '=');
         if (int.Parse(parts[1]) != frame) return;
@@ -40,7 +41,7 @@ static class Host
         else if (parts[0] == "up") Input.Release((KeyCode)Enum.Parse(typeof(KeyCode), parts[2]));
     }
 
-    static void BuildScene()
+    public static void BuildScene()
     {
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
@@ -64,11 +65,15 @@ static class Host
         beacon.AddComponent<RTSMoveCommandBeacon>();
         beacon.GetComponent<RTSCommandBeacon>().countdownSwitch = true;
 
+        GameObject attack = Scene.Prefab("AttackTargetCommandBeacon");
+        attack.AddComponent<RTSAttackTargetCommandBeacon>();
+
         GameObject cursorObject = new GameObject("RTSCursor");
         cursorObject.AddComponent<MeshRenderer>();
         RTSCursor cursor = cursorObject.AddComponent<RTSCursor>();
         cursor.commander = player;
         cursor.moveCommandBeacon = beacon;
+        cursor.attackTargetCommandBeacon = attack;
         cursor.terrainMask = 1 << GroundLayer;
         cursor.unitMask = 1 << UnitLayer;
         cursor.inWorldGuiMask = 1 << 5;
