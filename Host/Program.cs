@@ -80,7 +80,7 @@ public static class Host
         cursor.commandBeaconMask = 1 << BeaconLayer;
     }
 
-    static RTSUnitCommander Commander(string name, string unitTag, string enemyTag)
+    public static RTSUnitCommander Commander(string name, string unitTag, string enemyTag)
     {
         RTSUnitCommander commander = new GameObject(name).AddComponent<RTSUnitCommander>();
         commander.unitTag = unitTag;
@@ -89,7 +89,7 @@ public static class Host
         return commander;
     }
 
-    static void Unit(string name, string team, float x, float z)
+    public static RTSUnit Unit(string name, string team, float x, float z)
     {
         GameObject go = new GameObject(name);
         go.tag = team;
@@ -110,6 +110,7 @@ public static class Host
         rtsGun.laserBeam.AddComponent<LineRenderer>();
         rtsGun.muzzleFlash = Child(gun, "MuzzleFlash");
         unit.weapon = gun;
+        return unit;
     }
 
     static GameObject Child(GameObject parent, string name)
