@@ -79,7 +79,7 @@ public class RTSUnitSkillBeacon : MonoBehaviour{
 	public ArrayList FilterCasters(ArrayList candidateList){
 		ArrayList result = new ArrayList();
 		
-		foreach(GameObject go in candidateList){
+		foreach(Component go in candidateList){
 			RTSUnitSkillCaster candidateCaster = go.GetComponent<RTSUnitSkillCaster>();
 			if(candidateCaster != null){
 				if(candidateCaster.HasSkill(skill.name)){
