@@ -304,7 +304,7 @@ public class HeroCursor : MonoBehaviour
 			guiDetectionRay = unitDetection.HUDCam.ScreenPointToRay(Input.mousePosition);
 		}
 		
-		RaycastHit guiDetectHit, detectHit;
+		RaycastHit guiDetectHit, detectHit, unitHit;
 		if(Physics.Raycast(guiDetectionRay, out guiDetectHit, unitDetection.raycastLength, unitDetection.inWorldGuiMask.value) || Physics.Raycast(detectionRay, out detectHit, unitDetection.raycastLength, unitDetection.inWorldGuiMask.value) )
 		{
 			inWorldGUIClock = inWorldGUIDelay;
@@ -356,9 +356,9 @@ public class HeroCursor : MonoBehaviour
 				}
 				
 				// raycast to determine current click subject
-				if(Physics.Raycast(detectionRay, out detectHit, unitDetection.raycastLength, unitDetection.unitMask.value) && !inWorldGUI)
+				if(Physics.Raycast(detectionRay, out unitHit, unitDetection.raycastLength, unitDetection.unitMask.value) && !inWorldGUI)
 				{
-					GameObject subject = detectHit.collider.transform.root.gameObject;
+					GameObject subject = unitHit.collider.transform.root.gameObject;
 					RTSUnit sUnit = subject.GetComponent<RTSUnit>();
 					if(Input.GetKey(inputParameters.commandKeyA))
 					{

@@ -1,0 +1,119 @@
+using UnityEngine;
+using Xunit;
+
+[Collection("Scene")]
+public class HeroCameraTests
+{
+    static void Steps(int n) { for (int i = 0; i < n; i++) Scene.Step(); }
+
+    static void Click(KeyCode key, Vector3 screen)
+    {
+        Input.mousePosition = screen;
+        Input.Press(key);
+        Scene.Step();
+        Input.Release(key);
+        Scene.Step();
+    }
+
+    static RTSUnit HeroScene(out HeroCursor cursor)
+    {
+        Scene.Clear();
+        Host.BuildScene();
+        RTSUnit hero = Host.Unit("Hero", "Team1", 0f, -10f);
+        GameObject go = new GameObject("HeroCursor");
+        go.AddComponent<MeshRenderer>();
+        cursor = go.AddComponent<HeroCursor>();
+        cursor.heroData.anchor = hero.transform;
+        cursor.unitDetection.terrainMask = 1 << 8;
+        cursor.unitDetection.unitMask = 1 << 9;
+        cursor.unitDetection.inWorldGuiMask = 1 << 5;
+        cursor.unitDetection.commandBeaconMask = 1 << 10;
+        Steps(2);
+        return hero;
+    }
+
+    [Fact]
+    public void ClickOnTheGroundSendsTheHeroThere()
+    {
+        HeroCursor cursor;
+        RTSUnit hero = HeroScene(out cursor);
+        Vector3 target = new Vector3(-10f, 0f, -15f);
+        Click(KeyCode.Mouse0, Camera.main.WorldToScreenPoint(target));
+        Steps(250);
+        Assert.True(Vector3.Distance(new Vector3(target.x, 0.5f, target.z), hero.transform.position) < 0.5f, hero.transform.position.ToString());
+    }
+
+    [Fact]
+    public void HoldingTheCommandKeyOnAnEnemyMakesItTheHerosTarget()
+    {
+        HeroCursor cursor;
+        RTSUnit hero = HeroScene(out cursor);
+        RTSUnit enemy = System.Array.Find((RTSUnit[])Object.FindObjectsOfType(typeof(RTSUnit)), u => u.name == "Enemy0");
+        Input.mousePosition = Camera.main.WorldToScreenPoint(enemy.transform.position);
+        Input.Press(KeyCode.Mouse0);
+        Steps(2);
+        Input.Release(KeyCode.Mouse0);
+        Assert.Same(enemy, hero.attackTarget);
+    }
+
+    [Fact]
+    public void HudSliderSetsTheArmysRetreatHealth()
+    {
+        Scene.Clear();
+        Host.BuildScene();
+        RTSPlayerHUD hud = new GameObject("hud").AddComponent<RTSPlayerHUD>();
+        hud.commander = ((RTSCursor)Object.FindObjectOfType(typeof(RTSCursor))).commander;
+        hud.txtMinCombatHealth = hud.gameObject.AddComponent<TextMesh>();
+        hud.minCombatHealth = 3.6f;
+        Steps(2);
+        Assert.Equal("3", hud.txtMinCombatHealth.text);
+        Assert.All(hud.commander.myArmy, u => Assert.Equal(3, u.minCombatHealth));
+    }
+
+    static RTSCameraController CameraRig(out Transform cam)
+    {
+        Scene.Clear();
+        RTSCameraController rig = new GameObject("rig").AddComponent<RTSCameraController>();
+        GameObject camBase = new GameObject("base");
+        camBase.transform.parent = rig.transform;
+        camBase.transform.position = new Vector3(0, 50, 0);
+        camBase.AddComponent<Rigidbody>();
+        GameObject camera = new GameObject("camera");
+        camera.transform.parent = camBase.transform;
+        camera.transform.position = new Vector3(0, 50, -10);
+        rig.camera = camera;
+        rig.camBase = camBase;
+        rig.camFocus = new GameObject("focus").transform;
+        cam = camera.transform;
+        return rig;
+    }
+
+    [Fact]
+    public void CameraRigPansWithKeysAndScreenEdgeAndKeepsItsHeightBounds()
+    {
+        Transform cam;
+        RTSCameraController rig = CameraRig(out cam);
+        rig.mouseEdgeScroll = true;
+        Input.mousePosition = new Vector3(400, 598, 0);
+        Input.Press(KeyCode.D);
+        Steps(50);
+        Input.Release(KeyCode.D);
+        Assert.Equal(6f, rig.transform.position.x, 2);
+        Assert.Equal(6f, rig.transform.position.z, 2);
+
+        cam.position = new Vector3(cam.position.x, 150, cam.position.z);
+        Steps(1);
+        Assert.Equal(rig.camHeightMax - 0.15f, cam.position.y, 2);
+    }
+
+    [Fact]
+    public void ScrollWheelPushesTheCameraBaseDown()
+    {
+        Transform cam;
+        RTSCameraController rig = CameraRig(out cam);
+        Input.SetAxis("Mouse ScrollWheel", 1f);
+        Steps(20);
+        Input.SetAxis("Mouse ScrollWheel", 0f);
+        Assert.True(cam.position.y < 50f);
+    }
+}
