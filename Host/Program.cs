@@ -26,6 +26,11 @@ public static class Host
             Scene.Step();
             if (frame % 100 == 0 || frame == frames) Report(frame);
         }
+        AnalyticsMaster analytics = (AnalyticsMaster)UnityEngine.Object.FindObjectOfType(typeof(AnalyticsMaster));
+        analytics.WriteSummary();
+        foreach (string log in new[] { analytics.damageLog, analytics.actionsLog, analytics.rawInputLog, analytics.summaryLog })
+            Console.WriteLine("log " + analytics.logDirectory + "/" + log + ": " +
+                System.IO.File.ReadAllLines(analytics.logDirectory + "//" + log).Length + " lines");
     }
 
     public static void Feed(string e, int frame)
@@ -54,6 +59,7 @@ public static class Host
         ground.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
         ground.transform.position = new Vector3(0f, -0.5f, 0f);
 
+        new GameObject("Analytics").AddComponent<AnalyticsMaster>();
         RTSUnitCommander player = Commander("PlayerCommander", "Team1", "Team2");
         Commander("EnemyCommander", "Team2", "Team1");
         for (int i = 0; i < 3; i++) Unit("Player" + i, "Team1", -20f, -2f + 2f * i);
@@ -98,6 +104,7 @@ public static class Host
         RTSUnit unit = go.AddComponent<RTSUnit>();
         unit.targetPriorityList = new string[0];
         go.GetComponent<Killable>().deathSpawnList = new GameObject[0];
+        go.AddComponent<AnalyticsClient>();
 
         SphereCollider range = Child(go, "TargetingSphere").AddComponent<SphereCollider>();
         range.isTrigger = true;
