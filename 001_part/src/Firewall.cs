@@ -28,10 +28,11 @@ public class Firewall : MonoBehaviour {
 	}
 	
 	void OnTriggerStay(Collider other){
-		if(damageClock == 0){
+		if(damageClock <= 0){
 			Killable target = other.gameObject.GetComponent<Killable>();
 			if(target != null && !inTeamList(target.tag)){
 				target.Damage(damage);
+				damageClock = damageInterval;
 			}
 		}
 		else{
