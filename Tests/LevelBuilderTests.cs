@@ -35,7 +35,7 @@ public class LevelBuilderTests
         Assert.Equal(new Vector3(3, 0, -6), tiles[0].transform.position);
     }
 
-    static GameObject Camera()
+    internal static GameObject Camera()
     {
         GameObject cam = new GameObject("cam");
         cam.tag = "MainCamera";

@@ -16,15 +16,6 @@ public class WeaponTests
         return target;
     }
 
-    static void TopCamera()
-    {
-        GameObject cam = new GameObject("cam");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        cam.transform.position = new Vector3(0, 20, 0);
-        cam.transform.rotation = Quaternion.Euler(90, 0, 0);
-    }
-
     [Fact]
     public void LaunchedProjectileKillsTheKillableItHits()
     {
@@ -52,7 +43,7 @@ public class WeaponTests
     public void SlingShotLaunchesAlongThePullAndCountsTheShot()
     {
         Scene.Clear();
-        TopCamera();
+        LevelBuilderTests.Camera();
         GameObject stone = new GameObject("stone");
         stone.AddComponent<SphereCollider>().radius = 1f;
         SlingShot sling = stone.AddComponent<SlingShot>();
@@ -76,7 +67,7 @@ public class WeaponTests
     public void ClickOnTheScoreButtonAddsAPoint()
     {
         Scene.Clear();
-        TopCamera();
+        LevelBuilderTests.Camera();
         ScoreScript score = new GameObject("score").AddComponent<ScoreScript>();
         score.gameObject.AddComponent<TextMesh>();
         score.label = "Clicks";
