@@ -1,6 +1,7 @@
 /*
  * Moves this object along one Bézier curve through its control points, from the first to the last
- * in pathTime seconds, while playing. Seek takes a point of the path from 0 (start) to 1 (end).
+ * in pathTime seconds, while playing. Seek takes a point of the path from 0 (start) to 1 (end);
+ * Stop pauses and goes back to the start.
  */
 using UnityEngine;
 
@@ -38,6 +39,11 @@ public class CameraPathBezierAnimator : MonoBehaviour {
 
 	public void Pause(){
 		isPlaying = false;
+	}
+
+	public void Stop(){
+		isPlaying = false;
+		Seek(0.0f);
 	}
 
 	public void Seek(float value){
