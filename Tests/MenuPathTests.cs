@@ -28,7 +28,7 @@ public class MenuPathTests
         menu.AddComponent<MainLogo>();
         Steps(1);
         Assert.Empty(Application.loadedLevels);
-        Assert.Equal(0.5f, menu.renderer.material.color.a);
+        Assert.Equal(0.5f, menu.GetComponent<MeshRenderer>().material.color.a);
         Tap(KeyCode.Escape);
         Assert.Equal(new[] { "Title" }, Application.loadedLevels);
         Assert.True(Application.quitRequested);
