@@ -57,6 +57,50 @@ public class HeroCameraTests
     }
 
     [Fact]
+    public void OldHeroCursorFollowsTheHeldMouseOverTheGround()
+    {
+        Scene.Clear();
+        Host.BuildScene();
+        HeroCursor_old cursor = new GameObject("OldCursor").AddComponent<HeroCursor_old>();
+        cursor.actionObjA = cursor.actionObjB = cursor.actionObjC = new GameObject[0];
+        cursor.terrainMask = 1 << 8;
+        cursor.inWorldGuiMask = 1 << 5;
+        Vector3 target = new Vector3(12f, 0f, 7f);
+        Input.mousePosition = Camera.main.WorldToScreenPoint(target);
+        Input.Press(KeyCode.Mouse0);
+        Steps(2);
+        Input.Release(KeyCode.Mouse0);
+        Assert.True(Vector3.Distance(target, cursor.transform.position) < 0.1f, cursor.transform.position.ToString());
+    }
+
+    [Fact]
+    public void DotACursorSwitchesBetweenHeroAndMinionCursors()
+    {
+        HeroCursor hero;
+        HeroScene(out hero);
+        RTSCursor minions = (RTSCursor)Object.FindObjectOfType(typeof(RTSCursor));
+        DotACursor dota = new GameObject("DotACursor").AddComponent<DotACursor>();
+        dota.heroCursor = hero;
+        dota.minionCursor = minions;
+        dota.minionCommandKey = KeyCode.LeftShift;
+        dota.wasdModeToggleKey = KeyCode.Q;
+        Steps(1);
+        Assert.True(hero.active);
+        Assert.False(minions.active);
+        Input.Press(KeyCode.LeftShift);
+        Steps(1);
+        Assert.False(hero.active);
+        Assert.True(minions.active);
+        Input.Release(KeyCode.LeftShift);
+        Input.Press(KeyCode.Q);
+        Steps(1);
+        Input.Release(KeyCode.Q);
+        Assert.True(dota.wasdMode);
+        Assert.False(hero.active);
+        Assert.True(minions.active);
+    }
+
+    [Fact]
     public void HudSliderSetsTheArmysRetreatHealth()
     {
         Scene.Clear();

@@ -56,6 +56,25 @@ public class MenuPathTests
         Assert.Equal(new[] { "http://localhost/" }, Application.openedURLs);
     }
 
+    [Fact]
+    public void ClickedActionButtonSendsItsMessageToItsObject()
+    {
+        Scene.Clear();
+        LevelBuilderTests.Camera();
+        GameObject target = new GameObject("pathCamera");
+        CameraPathBezierAnimator animator = target.AddComponent<CameraPathBezierAnimator>();
+        animator.playOnStart = false;
+        animator.controlPoints = new[] { target.transform };
+        GameObject button = new GameObject("button");
+        button.AddComponent<BoxCollider>();
+        ActionButton action = button.AddComponent<ActionButton>();
+        action.triggetObj = target;
+        action.actionMessage = "Play";
+        Input.mousePosition = Camera.main.WorldToScreenPoint(button.transform.position);
+        Tap(KeyCode.Mouse0);
+        Assert.True(animator.isPlaying);
+    }
+
     static CameraPathBezierAnimator Path()
     {
         Scene.Clear();
