@@ -77,6 +77,42 @@ public class HealingSkillSpawnTests
     }
 
     [Fact]
+    public void SkillBeaconThatFindsNoCasterThrowsWithoutStoppingTheOtherScripts()
+    {
+        RTSUnitCommander commander = Team1();
+        GameObject skill = Scene.Prefab("Blast");
+        skill.AddComponent<RTSUnitSkill>();
+        Host.Unit("Plain", "Team1", 1f, 0f);
+        Steps(2);
+        GameObject beacon = new GameObject("SkillBeacon");
+        beacon.AddComponent<RTSUnitSkillBeacon>().skill = skill.GetComponent<RTSUnitSkill>();
+        beacon.GetComponent<RTSCommandBeacon>().countdownSwitch = true;
+        beacon.GetComponent<RTSCommandBeacon>().commander = commander;
+        ConstantSpin spin = new GameObject("spin").AddComponent<ConstantSpin>();
+        spin.yRotSpeed = 90;
+        Steps(50);
+        Assert.True(beacon == null);
+        Assert.True(Vector3.Distance(new Vector3(1, 0, 0), spin.transform.forward) < 0.01f);
+    }
+
+    [Fact]
+    public void FountainOnAStaticStoneStillHealsTheUnitInIt()
+    {
+        Team1();
+        Killable unit = Host.Unit("Hurt", "Team1", -2f, 0f).GetComponent<Killable>();
+        unit.health = 5;
+        GameObject fountain = new GameObject("fountain");
+        fountain.AddComponent<BoxCollider>().isTrigger = true;
+        fountain.GetComponent<BoxCollider>().size = new Vector3(10, 4, 10);
+        fountain.AddComponent<HealingFountain>();
+        GameObject stone = new GameObject("stone");
+        stone.transform.position = new Vector3(2, 0, 0);
+        stone.AddComponent<BoxCollider>();
+        Steps(140);
+        Assert.Equal(7, unit.health);
+    }
+
+    [Fact]
     public void SpawnerMakesItsCountEachIntervalForItsTeam()
     {
         RTSUnitCommander commander = Team1();

@@ -151,6 +151,19 @@ public class HeroCameraTests
     }
 
     [Fact]
+    public void WASDPanUnderATiltedCameraPansAlongItsHeading()
+    {
+        Scene.Clear();
+        LevelBuilderTests.Camera().transform.rotation = Quaternion.Euler(35, 30, 0);
+        WASDPan pan = new GameObject("pan").AddComponent<WASDPan>();
+        Steps(1);
+        Input.Press(KeyCode.W);
+        Steps(50);
+        Input.Release(KeyCode.W);
+        Assert.True(Vector3.Distance(new Vector3(1.5f, 0, 2.598f), pan.transform.position) < 0.01f, pan.transform.position.ToString());
+    }
+
+    [Fact]
     public void ScrollWheelPushesTheCameraBaseDown()
     {
         Transform cam;

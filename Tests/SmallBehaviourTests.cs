@@ -98,6 +98,24 @@ public class SmallBehaviourTests
     }
 
     [Fact]
+    public void BlinksTrailStartsBeforeItsFirstUpdateAndReachesTheBlinkPoint()
+    {
+        TeleportTrail trailPrefab = Scene.Prefab("trail").AddComponent<TeleportTrail>();
+        trailPrefab.startDelay = 0f;
+        trailPrefab.extraTrails = 0;
+        GameObject caster = At("caster", Vector3.zero);
+        GameObject blink = At("blink", new Vector3(8, 0, 0));
+        blink.AddComponent<RTSUnitSkill>().caster = caster;
+        blink.AddComponent<Blink>().teleportTrail = trailPrefab;
+        Steps(1);
+        TeleportTrail trail = (TeleportTrail)Object.FindObjectOfType(typeof(TeleportTrail));
+        Vector3 last = Vector3.zero;
+        for (int i = 0; i < 100 && trail != null; i++) { last = trail.transform.position; Scene.Step(); }
+        Assert.True(trail == null);
+        Assert.True(Vector3.Distance(new Vector3(8, 0, 0), last) < 0.5f, last.ToString());
+    }
+
+    [Fact]
     public void TimersCountAndStopOrDestroyTheirObject()
     {
         GameObject watched = At("watched", Vector3.zero);

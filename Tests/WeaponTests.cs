@@ -89,6 +89,7 @@ public class WeaponTests
         GameObject wall = new GameObject("wall");
         wall.AddComponent<BoxCollider>().isTrigger = true;
         wall.GetComponent<BoxCollider>().size = new Vector3(10, 2, 10);
+        wall.AddComponent<Rigidbody>();
         Firewall firewall = wall.AddComponent<Firewall>();
         firewall.teamList = new[] { "team1" };
         Killable mine = Target("Team1", new Vector3(-2, 0, 0)).GetComponent<Killable>();

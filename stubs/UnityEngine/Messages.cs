@@ -33,7 +33,8 @@ namespace UnityEngine
             if (m == null) return false;
             object[] args = m.GetParameters().Length == 0 ? null : new[] { Convert(value, m.GetParameters()[0].ParameterType) };
             try { m.Invoke(target, args); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            // As Unity's console: the script's exception is written out and the other scripts go on.
+            catch (TargetInvocationException e) { Console.Error.WriteLine(target.GetType().Name + ": " + e.InnerException); }
             return true;
         }
 

@@ -93,12 +93,15 @@ namespace UnityEngine
             return Math.Abs(d.x) <= ha.x + hb.x && Math.Abs(d.y) <= ha.y + hb.y && Math.Abs(d.z) <= ha.z + hb.z;
         }
 
+        // As Unity: two static colliders send no contact messages; one needs a Rigidbody or to be a CharacterController.
+        static bool Moving(Collider c) { return c is CharacterController || c.attachedRigidbody != null; }
+
         internal static IEnumerable<Collider> Overlapping(Collider c)
         {
             return Live().Where(o => o != c && o.gameObject != c.gameObject && !ignored.Contains(Pair(c, o)) && Overlap(c, o));
         }
 
-        /// The fixed step: rigidbodies move, then overlapping colliders of different hierarchies get OnTriggerEnter/Stay or OnCollisionEnter.
+        /// The fixed step: rigidbodies move, then overlapping colliders of different hierarchies, one of them moving, get OnTriggerEnter/Stay or OnCollisionEnter.
         internal static void Simulate(float dt)
         {
             foreach (Rigidbody r in Object.FindObjectsOfType(typeof(Rigidbody))) r.Integrate(dt);
@@ -109,6 +112,7 @@ namespace UnityEngine
                 {
                     Collider a = all[i], b = all[j];
                     if (a.transform.root == b.transform.root || ignored.Contains(Pair(a, b)) || !Overlap(a, b)) continue;
+                    if (!Moving(a) && !Moving(b)) continue;
                     var pair = Pair(a, b);
                     now.Add(pair);
                     bool entered = !touching.Contains(pair);

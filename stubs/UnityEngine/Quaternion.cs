@@ -40,6 +40,11 @@ namespace UnityEngine
             float sign = dot < 0f ? -1f : 1f;
             Quaternion q = new Quaternion(a.x + (sign * b.x - a.x) * t, a.y + (sign * b.y - a.y) * t,
                                           a.z + (sign * b.z - a.z) * t, a.w + (sign * b.w - a.w) * t);
+            return Normalize(q);
+        }
+
+        internal static Quaternion Normalize(Quaternion q)
+        {
             float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
             return m > 0f ? new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m) : identity;
         }

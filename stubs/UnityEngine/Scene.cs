@@ -57,7 +57,8 @@ namespace UnityEngine
 
         static void Call(string message)
         {
-            foreach (MonoBehaviour b in Running()) Messages.Invoke(b, message, null);
+            // No FixedUpdate, Update, LateUpdate or OnGUI before the behaviour's own Start.
+            foreach (MonoBehaviour b in Running()) if (b.started) Messages.Invoke(b, message, null);
         }
 
         /// One frame: Awake, Start, FixedUpdate and physics, Update, LateUpdate, mouse messages, OnGUI, then the due Destroys.

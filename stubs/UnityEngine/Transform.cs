@@ -9,8 +9,11 @@ namespace UnityEngine
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
+        Quaternion localRotationValue = Quaternion.identity;
         public Vector3 localScale = new Vector3(1, 1, 1);
+
+        /// Set rotations are normalised, as Unity does.
+        public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = Quaternion.Normalize(value); } }
 
         public Transform parent
         {
