@@ -35,6 +35,18 @@ public class RTSCommandTests
     }
 
     [Fact]
+    public void OnlyTheUnitsInTheBoxTakeTheMoveBeacons()
+    {
+        Scene.Clear();
+        Host.BuildScene();
+        Run(1, 200, "mouse@2=210,290 down@3=LeftControl mouse@4=260,325 up@5=LeftControl mouse@8=300,285 down@9=Mouse0 mouse@10=300,300 up@12=Mouse0".Split(' '));
+
+        RTSUnit[] team = Team("Team1");
+        Assert.Equal(new Vector3(-20f, 0.5f, -2f), team.Single(u => u.name == "Player0").transform.position);
+        Assert.All(team.Where(u => u.name != "Player0"), u => Assert.True(Mathf.Abs(u.transform.position.x + 11.5f) < 1f, u.name + " at " + u.transform.position));
+    }
+
+    [Fact]
     public void RightClickOnAnEnemyMakesEveryUnitInRangeTargetIt()
     {
         Scene.Clear();

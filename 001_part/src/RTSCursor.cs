@@ -193,7 +193,7 @@ public class RTSCursor : MonoBehaviour
 			ray = new Ray(paintGun.transform.position,paintGun.transform.forward);
 		}
 		
-		if (Input.GetKey(selectionModeKey))
+		if (Input.GetKey(selectionModeKey) || Input.GetKeyUp(selectionModeKey))
 		{
 			selectionBoxMode = true;
 			ManageSelectionBox();
