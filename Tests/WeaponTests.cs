@@ -39,6 +39,29 @@ public class WeaponTests
         Assert.Empty(Object.FindObjectsOfType(typeof(Projectile)));
     }
 
+    static T Shot<T>(Vector3 from) where T : MonoBehaviour, new()
+    {
+        GameObject shot = new GameObject("shot");
+        shot.transform.position = from;
+        shot.AddComponent<SphereCollider>().radius = 0.2f;
+        shot.AddComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
+        return shot.AddComponent<T>();
+    }
+
+    [Fact]
+    public void LaserBoltAndGrenadeHitsTakeTheirDamageOffAKillable()
+    {
+        Scene.Clear();
+        Killable hurt = Target("Team2", new Vector3(0, 0, 5)).GetComponent<Killable>();
+        GameObject killed = Target("Team2", new Vector3(10, 0, 5));
+        Shot<LaserBolt>(Vector3.zero).damage = 4f;
+        Shot<Grenade>(new Vector3(10, 0, 0)).explosion = Scene.Prefab("bang");
+        Steps(60);
+        Assert.Equal(6, hurt.health);
+        Assert.True(killed == null);
+        Assert.Empty(Object.FindObjectsOfType(typeof(LaserBolt)));
+    }
+
     [Fact]
     public void SlingShotLaunchesAlongThePullAndCountsTheShot()
     {

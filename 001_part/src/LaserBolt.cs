@@ -1,7 +1,7 @@
 /*
- * On its first collision, the bolt spawns its explosion at its own position and sends TakeDamage
- * with damage to the object hit. If SetMaster gave it a shooter, it also sends SetLastShooter up
- * the hit object's parents, then destroys itself.
+ * On its first collision, the bolt spawns its explosion at its own position and sends Damage
+ * with damage as an int, as Killable.Damage takes it, to the object hit. If SetMaster gave it a
+ * shooter, it also sends SetLastShooter up the hit object's parents, then destroys itself.
  */
 using UnityEngine;
 
@@ -41,7 +41,7 @@ public class LaserBolt : MonoBehaviour {
 		
 		// DontRequireReceiver lets bolts hit walls or other objects that have no damage handler
 		// without logging errors.
-		hit.SendMessage("TakeDamage", damage, SendMessageOptions.DontRequireReceiver );
+		hit.SendMessage("Damage", (int)damage, SendMessageOptions.DontRequireReceiver );
 
 		if(myMaster != null){
 			// This is in place to aid in post-mortem shot tracking

@@ -12,7 +12,7 @@ public class Grenade : MonoBehaviour {
         GameObject c = (GameObject)Instantiate(explosion);
         c.transform.position = transform.position;
         GameObject target = collision.gameObject;
-        target.SendMessage("TakeDamage", damage, SendMessageOptions.DontRequireReceiver);
+        target.SendMessage("Damage", damage, SendMessageOptions.DontRequireReceiver);
 
         if (myMaster != null)
             target.SendMessage("SetLastShooter", myMaster, SendMessageOptions.DontRequireReceiver);

@@ -36,7 +36,7 @@ public class LaserGun : MonoBehaviour {
             if (h == null) return;
 
             h.AddForceAtPosition(transform.forward * power, f.point);
-            h.SendMessage("TakeDamage", damage, SendMessageOptions.DontRequireReceiver);
+            h.SendMessage("Damage", damage, SendMessageOptions.DontRequireReceiver);
             h.transform.root.gameObject.SendMessage("SetLastShooter", myMaster, SendMessageOptions.DontRequireReceiver);
         }
         else {
