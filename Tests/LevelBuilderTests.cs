@@ -111,8 +111,10 @@ public class LevelBuilderTests
         Assert.Empty(Placed());
     }
 
-    [Fact]
-    public void FieldGeneratorSurroundsABarrierWithTheMatchingPieces()
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    public void FieldGeneratorSurroundsABarrierWithTheMatchingPieces(int gridCenter)
     {
         Scene.Clear();
         GameObject barrier = new GameObject("barrier");
@@ -121,6 +123,7 @@ public class LevelBuilderTests
         FieldGenerator field = new GameObject("field").AddComponent<FieldGenerator>();
         field.gridWidth = field.gridHeight = 10;
         field.floodFillX = field.floodFillY = -40;
+        field.gridCenterX = field.gridCenterY = gridCenter;
         foreach (string piece in new[] { "Up", "Down", "Left", "Right", "UpConvex", "DownConvex", "LeftConvex", "RightConvex" })
             typeof(FieldGenerator).GetField("field" + piece).SetValue(field, Scene.Prefab(piece));
         Scene.Step();

@@ -239,7 +239,7 @@ public class FieldGenerator : MonoBehaviour
 						}
 
 						//Place field in world
-						Vector3 pos = new Vector3((i - gridWidth / 2) * barrierDimensions + gridCenterX + barrierXOffset, 0, (j - gridHeight / 2) * barrierDimensions + gridCenterY + barrierYOffset);
+						Vector3 pos = new Vector3((i - gridWidth / 2 + gridCenterX) * barrierDimensions + barrierXOffset, 0, (j - gridHeight / 2 + gridCenterY) * barrierDimensions + barrierYOffset);
 						Quaternion rot = Quaternion.identity;
 						GameObject newObj = (GameObject)GameObject.Instantiate(obj, pos, rot);
 						newObj.transform.parent = gameObject.transform;
