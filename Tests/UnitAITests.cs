@@ -105,6 +105,20 @@ public class UnitAITests
         Assert.Equal(new[] { "Enemy2" }, Names(grid.GetUnitsOnGrid(4, 0)));
     }
 
+    [Fact]
+    public void DictGridListsAUnitOnceInTheCellItMovedTo()
+    {
+        RTSUnit player = Skirmish();
+        MGrid_dict grid = new GameObject("grid").AddComponent<MGrid_dict>();
+        grid.gridXCount = grid.gridYCount = 10;
+        grid.gridRefreshInterval = 0.05f;
+        Steps(10);
+        player.transform.position = new Vector3(7f, 0.5f, 2f);
+        Steps(10);
+        Assert.Empty(grid.GetUnitsOnGrid(0, 0, "Team1"));
+        Assert.Equal(new[] { "Player" }, Names(grid.GetUnitsOnGrid(1, 0, "Team1")));
+    }
+
     static string[] Names(ArrayList units)
     {
         List<string> names = new List<string>();

@@ -34,6 +34,7 @@ public class MGrid_dict : MonoBehaviour {
 		for(int x=0; x<gridXCount; x++)
 			for(int y=0; y<gridYCount; y++)
 				proximityGrid[x,y] = new System.Collections.Generic.Dictionary<string, ArrayList>();
+		nonEmptyGridCoords = new ArrayList();
 		
 	}
 	
@@ -61,6 +62,10 @@ public class MGrid_dict : MonoBehaviour {
 		if(gridRefreshClock <= 0){
 			gridRefreshClock = gridRefreshInterval;
 			RTSUnit[] units = FindObjectsOfType(typeof(RTSUnit)) as RTSUnit[];
+			//Empty the cells filled at the last refresh
+			foreach(IntVector2 filled in nonEmptyGridCoords){
+				proximityGrid[filled.x, filled.y].Clear();
+			}
 			nonEmptyGridCoords = new ArrayList();
 			//Bucket each Unit into the correct part of the grid
 			foreach (RTSUnit unit in units){
@@ -69,7 +74,6 @@ public class MGrid_dict : MonoBehaviour {
 				px = (int)(unit.transform.position.x/gridSize);
 				pz = (int)(unit.transform.position.z/gridSize);
 				IntVector2 gridCoordinate = new IntVector2(px, pz);
-				nonEmptyGridCoords.Add(gridCoordinate);
 				try{
 					if(proximityGrid[px,pz].ContainsKey(unit.tag) && proximityGrid[px,pz][unit.tag] != null){
 						proximityGrid[px,pz][unit.tag].Add(unit.gameObject);
@@ -78,6 +82,7 @@ public class MGrid_dict : MonoBehaviour {
 						proximityGrid[px,pz][unit.tag] = new ArrayList();
 						proximityGrid[px,pz][unit.tag].Add(unit.gameObject);
 					}
+					nonEmptyGridCoords.Add(gridCoordinate);
 				}
 				catch(System.Exception)
 				{
