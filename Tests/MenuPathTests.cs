@@ -142,9 +142,9 @@ public class MenuPathTests
         CameraPathEvent<float>.Broadcast("reached", 0.5f);
         Assert.Equal(new[] { 0.5f }, heard);
 
-        Fails("ListenerException", () => CameraPathEvent<int>.AddListener("reached", i => { }));
-        Fails("BroadcastException", () => CameraPathEvent<int>.Broadcast("reached", 1));
-        Fails("ListenerException", () => CameraPathEvent<int>.RemoveListener("never", i => { }));
+        Fails("ArgumentException", () => CameraPathEvent<int>.AddListener("reached", i => { }));
+        Fails("InvalidCastException", () => CameraPathEvent<int>.Broadcast("reached", 1));
+        Fails("ArgumentException", () => CameraPathEvent<int>.RemoveListener("never", i => { }));
 
         CameraPathEvent<float>.RemoveListener("reached", listener);
         CameraPathEvent<float>.Broadcast("reached", 1f);

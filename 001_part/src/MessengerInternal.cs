@@ -1,6 +1,7 @@
 /*
- * The shared event table behind CameraPathEvent<T>, and the hooks that keep each event key to one
- * handler signature.
+ * The one table that every CameraPathEvent<T> shares, from event keys to their combined handlers.
+ * Its hooks keep the handlers under a key of one delegate type, and drop a key whose last
+ * handler has gone.
  */
 using System;
 using System.Collections.Generic;
@@ -9,34 +10,24 @@ static internal class MessengerInternal
 {
 	static public readonly Dictionary<string, Delegate> eventTable = new Dictionary<string, Delegate>();
 
-	static public void OnListenerAdding(string eventType, Delegate listenerBeingAdded)
+	static public void OnListenerAdding(string eventType, Delegate handler)
 	{
-		if (!eventTable.ContainsKey(eventType))
+		Delegate stored;
+		if (!eventTable.TryGetValue(eventType, out stored))
 		{
 			eventTable.Add(eventType, null);
 		}
-		Delegate d = eventTable[eventType];
-		if (d != null && d.GetType() != listenerBeingAdded.GetType())
-		{
-			throw new ListenerException(string.Format("Attempting to add listener with inconsistent signature for event type {0}. Current listeners have type {1} and listener being added has type {2}", eventType, d.GetType().Name, listenerBeingAdded.GetType().Name));
-		}
+		RefuseOtherType(eventType, stored, handler);
 	}
 
-	static public void OnListenerRemoving(string eventType, Delegate listenerBeingRemoved)
+	static public void OnListenerRemoving(string eventType, Delegate handler)
 	{
-		Delegate d;
-		if (!eventTable.TryGetValue(eventType, out d))
+		Delegate stored;
+		if (!eventTable.TryGetValue(eventType, out stored))
 		{
-			throw new ListenerException(string.Format("Attempting to remove listener for type {0} but the event table doesn't know about this event type.", eventType));
+			throw new ArgumentException("Nothing listens to the event " + eventType + ".");
 		}
-		if (d == null)
-		{
-			throw new ListenerException(string.Format("Attempting to remove listener for type {0} but current listener is null.", eventType));
-		}
-		if (d.GetType() != listenerBeingRemoved.GetType())
-		{
-			throw new ListenerException(string.Format("Attempting to remove listener with inconsistent signature for event type {0}. Current listeners have type {1} and listener being removed has type {2}", eventType, d.GetType().Name, listenerBeingRemoved.GetType().Name));
-		}
+		RefuseOtherType(eventType, stored, handler);
 	}
 
 	static public void OnListenerRemoved(string eventType)
@@ -47,18 +38,16 @@ static internal class MessengerInternal
 		}
 	}
 
-	static public BroadcastException CreateBroadcastSignatureException(string eventType)
+	static public Exception CreateBroadcastSignatureException(string eventType)
 	{
-		return new BroadcastException(string.Format("Broadcasting message {0} but listeners have a different signature than the broadcaster.", eventType));
+		return new InvalidCastException("The event " + eventType + " was sent with another argument type than its handlers take.");
 	}
 
-	public class BroadcastException : Exception
+	static void RefuseOtherType(string eventType, Delegate stored, Delegate handler)
 	{
-		public BroadcastException(string msg) : base(msg) { }
-	}
-
-	public class ListenerException : Exception
-	{
-		public ListenerException(string msg) : base(msg) { }
+		if (stored != null && stored.GetType() != handler.GetType())
+		{
+			throw new ArgumentException("The event " + eventType + " takes " + stored.GetType().Name + ", not " + handler.GetType().Name + ".");
+		}
 	}
 }
