@@ -35,9 +35,9 @@ public class SmallBehaviourTests
         spin.yRotSpeed = 90;
         ConstantScale scale = At("scale", Vector3.zero).AddComponent<ConstantScale>();
         scale.scaleRate = new Vector3(-0.3f, 0.5f, -0.3f);
-        Steps(50);
-        Near(new Vector3(1, 0, 0), spin.transform.forward);
-        Near(new Vector3(0.1f, 26f, 0.1f), scale.transform.localScale);
+        Steps(200);
+        Near(new Vector3(0, 0, 1), spin.transform.forward);
+        Near(new Vector3(0.298f, 3f, 0.298f), scale.transform.localScale);
     }
 
     [Fact]
@@ -69,12 +69,12 @@ public class SmallBehaviourTests
     [Fact]
     public void HugTerrainAndMouseStickSitOnTheGroundUnderThem()
     {
-        Ground();
+        Ground().layer = 9;
         LevelBuilderTests.Camera();
         HugTerrain hug = At("hug", new Vector3(2, 5, 3)).AddComponent<HugTerrain>();
         MouseRaycastStick stick = At("stick", Vector3.zero).AddComponent<MouseRaycastStick>();
         stick.camera = Camera.main;
-        stick.layerStick = 1;
+        stick.layerStick = 1 << 9;
         Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(-4, 0, 6));
         WorldToScreenTest screen = At("screen", Vector3.zero).AddComponent<WorldToScreenTest>();
         Steps(1);
@@ -209,7 +209,7 @@ public class SmallBehaviourTests
         Near(new Vector3(2, 0, 0), lite.transform.position);
         lite.moving = false;
         Steps(1);
-        Near(Vector3.zero, lite.transform.position);
+        Near(new Vector3(2, 0, 0), lite.transform.position);
     }
 
     [Fact]

@@ -16,7 +16,7 @@ public class ConstantScale : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		delta = scaleRate;
+		delta = scaleRate * Time.deltaTime;
 		
 		if(zeroLimit == true)
 		{

@@ -48,7 +48,7 @@ public class DotACursor : MonoBehaviour {
 				}
 			}
 
-			if(heroCursor.selectedUnits.Count > 0){
+			if(heroCursor != null && minionCursor != null && heroCursor.selectedUnits.Count > 0){
 				minionCursor.selectedUnits = heroCursor.selectedUnits;
 			}
 		}else {

@@ -74,8 +74,8 @@ public class FieldGenerator : MonoBehaviour
 			BoxCollider temp_bounds = ((BoxCollider)barriers[i].collider);
 
 			//Calculate position on grid based grid coordinate space
-			int origin_X = (int)(temp_transform.position.x/barrierDimensions) + gridWidth/2 - gridCenterX;
-			int origin_Y = (int)(temp_transform.position.z/barrierDimensions) + gridHeight/2 - gridCenterY;
+			int origin_X = Mathf.FloorToInt(temp_transform.position.x/barrierDimensions) + gridWidth/2 - gridCenterX;
+			int origin_Y = Mathf.FloorToInt(temp_transform.position.z/barrierDimensions) + gridHeight/2 - gridCenterY;
 
 			//Calculate width and height  relative to bounds of barrrier prefab, and shifted to grid coordinate space
 			int width = (int)(temp_transform.localScale.x * temp_bounds.size.x / barrierDimensions +origin_X);

@@ -8,6 +8,7 @@ public class Firewall : MonoBehaviour {
 	public float damageInterval = 4;
 	public float lifeTime = 10;
 	private float damageClock;
+	private bool hitThisStep;
 	
 	public string[] teamList;
 	
@@ -27,16 +28,23 @@ public class Firewall : MonoBehaviour {
 			Destroy(gameObject);
 	}
 	
+	// One clock for the wall, run once a physics step, so every unit inside is hit when it runs out
+	void FixedUpdate(){
+		if(hitThisStep){
+			damageClock = damageInterval;
+			hitThisStep = false;
+		}
+		else if(damageClock > 0)
+			damageClock -= Time.deltaTime;
+	}
+	
 	void OnTriggerStay(Collider other){
 		if(damageClock <= 0){
 			Killable target = other.gameObject.GetComponent<Killable>();
 			if(target != null && !inTeamList(target.tag)){
 				target.Damage(damage);
-				damageClock = damageInterval;
+				hitThisStep = true;
 			}
-		}
-		else{
-			damageClock -= Time.deltaTime;
 		}
 		
 	}

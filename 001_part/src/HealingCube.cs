@@ -24,6 +24,7 @@ public class HealingCube : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter(Collider other){
+		if(countdownSwitch) return;
 		Killable target = other.gameObject.GetComponent<Killable>();
 		if(target != null){
 			target.health += healthInc;

@@ -7,6 +7,7 @@ public class HealingFountain : MonoBehaviour {
 	public int healValue = 1;
 	public MGrid mgrid;
 	private float healSearchClock;
+	private bool healedThisStep;
 	
 	public string healingTag;
 	
@@ -35,6 +36,19 @@ public class HealingFountain : MonoBehaviour {
 	void Update () {
 	}
 	
+	// One clock for the fountain, run once a physics step, so every unit inside is healed when it runs out
+	void FixedUpdate () {
+		if (healedThisStep)
+		{
+			healSearchClock = healSearchInterval;
+			healedThisStep = false;
+		}
+		else if (healSearchClock > 0)
+		{
+			healSearchClock -= Time.deltaTime;
+		}
+	}
+	
 	void OnTriggerStay(Collider other)
 	{
 		if (healSearchClock <=0)
@@ -42,13 +56,9 @@ public class HealingFountain : MonoBehaviour {
 			Killable killable = other.gameObject.GetComponent<Killable>() as Killable;
 			if (killable !=null)
 			{
-				killable.health ++; 
+				killable.health += healValue; 
 			}
-			healSearchClock = healSearchInterval;
-		}
-		else
-		{
-			healSearchClock -= Time.deltaTime;
+			healedThisStep = true;
 		}
 	
 	}

@@ -8,10 +8,10 @@ public class HeroCursor : MonoBehaviour
 	{
 		public GameObject paintGun;
 		public Camera HUDCam;
-		public LayerMask unitMask = 8;
-		public LayerMask terrainMask = 9;
-		public LayerMask inWorldGuiMask = 10;
-		public LayerMask commandBeaconMask = 11;
+		public LayerMask unitMask = 1 << 8;
+		public LayerMask terrainMask = 1 << 9;
+		public LayerMask inWorldGuiMask = 1 << 10;
+		public LayerMask commandBeaconMask = 1 << 11;
 		public float raycastLength = 1750;
 	}
 	
@@ -91,7 +91,7 @@ public class HeroCursor : MonoBehaviour
 	public void ChangeActionMode(int commandKey, int actionMode)
 	{
 		inputParameters.actionModes[commandKey] = actionMode;
-		if(inputParameters.actionSwitches[actionMode] == false && GetCooldownClock(commandKey, actionMode) <= 0)
+		if(inputParameters.actionSwitches[commandKey] == false && GetCooldownClock(commandKey, actionMode) <= 0)
 		{
 			
 			GameObject[] actionObjs = inputParameters.actionObjA;
@@ -101,7 +101,7 @@ public class HeroCursor : MonoBehaviour
 			case 1: actionObjs = inputParameters.actionObjB; break;
 			case 2: actionObjs = inputParameters.actionObjC; break;
 			}
-			SpawnCursor(ref actionObjs, ref inputParameters.actionModes[commandKey], ref inputParameters.actionSwitches[actionMode]);
+			SpawnCursor(ref actionObjs, ref inputParameters.actionModes[commandKey], ref inputParameters.actionSwitches[commandKey]);
 		}
 	}
 	
@@ -195,7 +195,7 @@ public class HeroCursor : MonoBehaviour
 			tmpHUDCam = GameObject.FindGameObjectWithTag("HUDCam").camera;
 		}
 		
-		if(tmpHUDCam != null && unitDetection.HUDCam != null)
+		if(tmpHUDCam != null)
 		{
 			unitDetection.HUDCam = tmpHUDCam;
 		}
@@ -534,7 +534,7 @@ public class HeroCursor : MonoBehaviour
 				
 				selectionBoxMode = false;
 				
-				mouseupScreenX = -1;
+				mousedownScreenX = -1;
 				mousedownScreenY = -1;
 				mouseupScreenX = -1;
 				mouseupScreenY = -1;
@@ -642,6 +642,7 @@ public class HeroCursor : MonoBehaviour
 				camRot = Camera.mainCamera.transform.rotation;
 			}
 			
+			flow = Vector3.ClampMagnitude(flow, heroData.anchorDistanceLimit);
 			flow = transform.rotation * flow;
 			
 			transform.rotation = new Quaternion(0, camRot.y, 0, camRot.w);
@@ -772,7 +773,7 @@ public class HeroCursor : MonoBehaviour
 			selectedUnits.RemoveAt(0);
 		}
 		
-		selectedUnits = tmpSel;
+		selectedUnits.AddRange(tmpSel);
 		
 	}
 	
@@ -794,7 +795,8 @@ public class HeroCursor : MonoBehaviour
 		if(heroData.anchor != null)
 		{
 			wasdMode = true;
-			heroData.anchor.GetComponent<NavMeshAgent>().destination = qacTransform.position;
+			if(heroData.anchor.GetComponent<NavMeshAgent>() != null)
+				heroData.anchor.GetComponent<NavMeshAgent>().destination = qacTransform.position;
 			qacTransform.position = heroData.anchor.position;
 		}
 	}

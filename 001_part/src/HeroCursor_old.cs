@@ -7,10 +7,10 @@ public class HeroCursor_old : MonoBehaviour
     public GameObject defaultCursor;
     public GameObject cursor;
 
-    public LayerMask terrainMask = 9;
-    public LayerMask unitMask = 8;
-    public LayerMask inWorldGuiMask = 10;
-    public LayerMask commandBeaconMask = 11;
+    public LayerMask terrainMask = 1 << 9;
+    public LayerMask unitMask = 1 << 8;
+    public LayerMask inWorldGuiMask = 1 << 10;
+    public LayerMask commandBeaconMask = 1 << 11;
     public float raycastLength = 750;
     public float anchorDistanceLimit = 3;
 
@@ -93,7 +93,7 @@ public class HeroCursor_old : MonoBehaviour
     {
         actionModeA = newMode;
 
-        if(prevActionModeA != actionModeA)
+        if(prevActionModeA != actionModeA && cursor != defaultCursor)
         {          
             Destroy(cursor);
            
@@ -105,7 +105,7 @@ public class HeroCursor_old : MonoBehaviour
         {
             actionASwitch = true;
             Ray ray = new Ray();
-            Debug.Log(unitSkill.cursor.ToString());
+            Debug.Log(unitSkill.cursor);
 
             if(paintGun == null)
             {
@@ -118,7 +118,7 @@ public class HeroCursor_old : MonoBehaviour
 
             RaycastHit hit;
 
-            if (Physics.Raycast(ray, out hit, raycastLength, terrainMask.value))
+            if (anchor != null && Physics.Raycast(ray, out hit, raycastLength, terrainMask.value))
             {
                 CastPower(ref cooldownClockA, ref actionObjA, ref actionModeA, ref actionASwitch, ref prevActionASwitch, hit.point);
             }
@@ -155,9 +155,9 @@ public class HeroCursor_old : MonoBehaviour
                     unitGO = (GameObject)GameObject.Instantiate(actionObj[actionMode],
                         spawnPoint, transform.rotation);
 
-                    unitSkill.caster = anchor.gameObject;
+                    unitGO.GetComponent<RTSUnitSkill>().caster = anchor.gameObject;
 
-                    cooldownClock[actionModeA] = unitSkill.cooldown;
+                    cooldownClock[actionMode] = unitSkill.cooldown;
                 }
             }
 
@@ -200,7 +200,7 @@ public class HeroCursor_old : MonoBehaviour
                     default:                        
                         if (anchor != null)
                         {
-                            actionASwitch = true;
+                            if (Input.GetKeyDown(commandKeyA)) actionASwitch = true;
                             CastPower(ref cooldownClockA, ref actionObjA, ref actionModeA, ref actionASwitch, ref prevActionASwitch, hit.point);
                         }
                         break;
@@ -236,12 +236,12 @@ public class HeroCursor_old : MonoBehaviour
                 }
             }
 
-            if (actionASwitch)
+            if (actionSwitch)
             {
                 actionSwitch = false;
             }
 
-            if (cursor != null)
+            if (cursor != null && cursor != defaultCursor)
             {
                 Destroy(cursor);
 
@@ -293,6 +293,7 @@ public class HeroCursor_old : MonoBehaviour
             Vector3 camPos = Camera.mainCamera.transform.position;
             Quaternion camRot = Camera.mainCamera.transform.rotation;
 
+            move = Vector3.ClampMagnitude(move, anchorDistanceLimit);
             move = transform.rotation * move;
 
             transform.rotation = new Quaternion(0, camRot.y, 0, camRot.w);

@@ -7,8 +7,8 @@ public class HugTerrain : MonoBehaviour
 	//qac is short hand for quickly accessed components
 	private Transform qacTransform;
 	
-	//terrain mask, defaults to a value of 9, can be anything
-	public LayerMask terrainMask = 9;
+	//terrain mask, defaults to layer 9, can be anything
+	public LayerMask terrainMask = 1 << 9;
 	
 	//the length of the raycast that looks for the terrain
 	public float raycastLength = 100;
@@ -21,7 +21,7 @@ public class HugTerrain : MonoBehaviour
 	}
 	
 	//this function will set the object on the floor
-	void OnAwake()
+	void Awake()
 	{
 		qacTransform = transform;
 		

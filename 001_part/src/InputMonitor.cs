@@ -44,6 +44,7 @@ public class InputMonitor : MonoBehaviour
 		//check for trigger conditions
 		if(keyCount >= keyCountLimit)
 		{
+			keyCount = 0;
 			foreach(GameObject target in targetObjects)
 			{
 				//if target is not NULL

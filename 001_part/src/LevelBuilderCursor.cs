@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class LevelBuilderCursor : MonoBehaviour 
 {
-    public LayerMask terrainMask = 9;
-    public LayerMask inWorldGuiMask = 10;
+    public LayerMask terrainMask = 1 << 9;
+    public LayerMask inWorldGuiMask = 1 << 10;
     public float raycastLength = 250f;
 
     public float baseOffset = 1f;
@@ -49,6 +49,8 @@ public class LevelBuilderCursor : MonoBehaviour
         ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
         RaycastHit terrainHit, inWorldGuiHit;
+
+        placeObjectMode = false;
 
         if (Physics.Raycast(ray, out terrainHit, raycastLength, terrainMask.value))
         {

@@ -295,11 +295,10 @@ public class MGrid : MonoBehaviour {
                 
                 myCoords = new IntVector2(proximitySlotX, proximitySlotY);
                 
-                nonEmptyGridCoords.Add(myCoords);
-                
                 try
                 {
                     proximityGrid[proximitySlotX, proximitySlotY].Add(unit.gameObject);
+                    nonEmptyGridCoords.Add(myCoords);
                 }
                 catch (System.Exception)
                 {

@@ -89,7 +89,7 @@ public class Projectile : MonoBehaviour {
 		Debug.Log("Projectile:OnControllerColliderHit");
 		
 		// Projectile lose health when hitting something
-		if (myMaster != other.transform.root) {
+		if (myMaster != other.transform.root.gameObject) {
 			// Unlike the collision and trigger handlers, this one makes no tag comparison, so
 			// same-tag objects are hit too.
 			Damage(damage);
@@ -97,9 +97,10 @@ public class Projectile : MonoBehaviour {
 			Debug.Log("Damage:" + other.gameObject.name);
 			// Let the object know it's been whacked by another object, for powerups effect or something.
 			other.gameObject.BroadcastMessage("Damage", damage, SendMessageOptions.DontRequireReceiver );
-			// SendMessageUpwards also reaches Damage receivers on the hit object's parents, and
-			// DontRequireReceiver keeps it silent when none exist.
-			other.gameObject.SendMessageUpwards("Damage", damage, SendMessageOptions.DontRequireReceiver );
+			// SendMessageUpwards from the parent also reaches Damage receivers on the hit object's
+			// parents without telling the hit object twice; DontRequireReceiver keeps it silent when none exist.
+			if (other.transform.parent != null)
+				other.transform.parent.SendMessageUpwards("Damage", damage, SendMessageOptions.DontRequireReceiver );
 		}
 	}
 	

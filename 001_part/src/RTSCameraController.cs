@@ -42,7 +42,7 @@ public class RTSCameraController : MonoBehaviour {
 			distanceModifier = Mathf.Abs(cameraPos.y-camFocus.transform.position.y);
 			
 			if(distanceModifier > 10f){
-				distanceModifier = 50f;
+				distanceModifier = 10f;
 			}
 			
 			if(distanceModifier < 1){

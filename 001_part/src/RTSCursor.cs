@@ -8,10 +8,10 @@ public class RTSCursor : MonoBehaviour
 	public GameObject moveCommandBeacon;
 	public GameObject attackTargetCommandBeacon;
 	public GameObject selectionTag;
-	public LayerMask terrainMask = 9;
-	public LayerMask unitMask = 8;
-	public LayerMask inWorldGuiMask = 10;
-	public LayerMask commandBeaconMask = 11;
+	public LayerMask terrainMask = 1 << 9;
+	public LayerMask unitMask = 1 << 8;
+	public LayerMask inWorldGuiMask = 1 << 10;
+	public LayerMask commandBeaconMask = 1 << 11;
 	public RTSUnitCommander commander;
 	public float raycastLength = 150;
 	
@@ -436,7 +436,7 @@ public class RTSCursor : MonoBehaviour
 		RTSAttackTargetCommandBeacon[] attackTargetBeacons = FindObjectsOfType(typeof(RTSAttackTargetCommandBeacon)) as RTSAttackTargetCommandBeacon[];
 		foreach (RTSAttackTargetCommandBeacon attackTargetBeacon in attackTargetBeacons)
 		{
-			if (attackTargetBeacon.GetComponent<RTSCommandBeacon>().subject == subject)
+			if (attackTargetBeacon.GetComponent<RTSCommandBeacon>().subject == subject.GetComponent<RTSUnit>())
 			{
 				Destroy(attackTargetBeacon.gameObject);
 			}
@@ -603,7 +603,7 @@ public class RTSCursor : MonoBehaviour
 				rtsmcb.searchMode = searchMode;
 				rtsmcb.findSubjectSwitch = true;
 			}
-			else
+			else if(beaconList.Count>0)
 			{
 				
 				Debug.Log("BeaconlistCount"+beaconList.Count);
@@ -633,7 +633,7 @@ public class RTSCursor : MonoBehaviour
 		if (Input.GetKey(selectionModeKey)&&selectionBoxMode)
 		{
 			int guiAdjust = 7;
-			GUI.Box(new Rect(mousedownScreenX-guiAdjust,Screen.height-mousedownScreenY-guiAdjust,mouseupScreenX-mousedownScreenX+guiAdjust,mousedownScreenY-mouseupScreenY+guiAdjust),string.Empty);
+			GUI.Box(new Rect(mousedownScreenX-guiAdjust,Screen.height-mousedownScreenY-guiAdjust,Input.mousePosition.x-mousedownScreenX+guiAdjust,mousedownScreenY-Input.mousePosition.y+guiAdjust),string.Empty);
 		}
 	}
 	

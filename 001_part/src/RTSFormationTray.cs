@@ -147,13 +147,15 @@ public class RTSFormationTray : MonoBehaviour
 			//iterate through the positions in the formation
 			foreach(Transform child in transform)
 			{
+				//skip the beacons of other squads
+				while(c < beacons.Length && beacons[c] != null && beacons[c].commander != commander) c++;
 				if(c < beacons.Length && beacons[c] != null)
 				{
 					//check if beacon belongs to the same squad as we do
 					if(beacons[c].commander == commander)
 					{
 						//set current position
-						child.transform.position = beacons[c].transform.localPosition;
+						child.transform.position = beacons[c].transform.position;
 						c++;
 					}
 				}
@@ -356,6 +358,9 @@ public class RTSFormationTray : MonoBehaviour
 				qacTransform.position = anchor.transform.position;
 				anchor.GetComponent<NavMeshAgent>().destination = qacTransform.position;
 			}
+			
+			//keep the tray within the distance limit when two keys are held
+			directionVector = Vector3.ClampMagnitude(directionVector, anchorDistanceLimit);
 			
 			//change directional relative to camera rotation 
 			Vector3 unitCamPos = Camera.mainCamera.transform.position;

@@ -60,7 +60,9 @@ public class RTSHealer : MonoBehaviour {
 				}
 			}	
 		}
-		armyAverage /= n;
-		qacRTSUnit.qacNavMeshAgent.destination = armyAverage;
+		if(n > 0){
+			armyAverage /= n;
+			qacRTSUnit.qacNavMeshAgent.destination = armyAverage;
+		}
 	}
 }

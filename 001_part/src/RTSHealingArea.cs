@@ -5,7 +5,7 @@ public class RTSHealingArea : MonoBehaviour
 	
 	//healing area that heals any subject in it's radius
 	//can heal any object with a Killable component on a member of a list of tags
-	//the healing happens on an interval, counted down while a healable object is inside
+	//the healing happens on an interval, and every healable object inside is healed when it has run out
 	
 	//list of tags attached to objects that we want to heal
 	//killable objects in the triggered box that do not have one of the listed tags, won't be healed, and will be ignored
@@ -20,6 +20,7 @@ public class RTSHealingArea : MonoBehaviour
 	//the instance var tracking when to heal 
 	//IT SHOULD BE 0 WHEN YOU HEAL
 	public float healingClock = 1;
+	private bool healedThisStep;
 
 	// Use this for initialization
 	void Start () 
@@ -31,6 +32,20 @@ public class RTSHealingArea : MonoBehaviour
 	void Update () 
 	{
 		
+	}
+	
+	//one clock for the area, counted down once a physics step and reset in the step after a heal
+	void FixedUpdate ()
+	{
+		if(healedThisStep)
+		{
+			healingClock = healingInterval;
+			healedThisStep = false;
+		}
+		else if(healingClock > 0)
+		{
+			healingClock -= Time.deltaTime;
+		}
 	}
 	
 	void OnTriggerStay(Collider other)
@@ -51,14 +66,7 @@ public class RTSHealingArea : MonoBehaviour
 					{
 						//heal the killable
 						killable.health += healValue;
-					
-						//reset healing clock
-						healingClock = healingInterval;
-					}
-					//otherwise count down the healing clock with delta time
-					else
-					{
-						healingClock -= Time.deltaTime;
+						healedThisStep = true;
 					}
 				}
 			}

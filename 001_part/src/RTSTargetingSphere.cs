@@ -39,8 +39,9 @@ public class RTSTargetingSphere : MonoBehaviour {
 	}
 	// Use this for initialization
 	void Start () {
-		enemyList = new RTSUnit[maxTargetCount];
-		allyList = new RTSUnit[maxTargetCount];
+		//one slot past the limit stays empty, so a shift down can read it
+		enemyList = new RTSUnit[maxTargetCount + 1];
+		allyList = new RTSUnit[maxTargetCount + 1];
 		qacTransform = transform;
 		
 		if(GetComponent<SphereCollider>().radius >= maxDetectionDistance+5){
@@ -82,7 +83,7 @@ public class RTSTargetingSphere : MonoBehaviour {
 			if(subject.targetPriorityList.Length > 0){
 				foreach(string priorityUnitType in subject.targetPriorityList){
 					foreach(RTSUnit candidate in candidateList){
-						if(candidate != null)
+						if(candidate != null && subject.attackTarget == null)
 							if(priorityUnitType == candidate.unitType){
 								subject.attackTarget = candidate;	
 							}		
@@ -110,6 +111,7 @@ public class RTSTargetingSphere : MonoBehaviour {
 					enemyList[j] = enemyList[j+1];
 				}
 				enemyCount--;
+				i--;
 			}
 		}
 		
@@ -120,6 +122,7 @@ public class RTSTargetingSphere : MonoBehaviour {
 					allyList[j] = allyList[j+1];
 				}
 				allyCount--;
+				i--;
 			}
 		}
 		
@@ -139,6 +142,7 @@ public class RTSTargetingSphere : MonoBehaviour {
 					enemyList[j] = enemyList[j+1];
 				}
 				enemyCount--;
+				i--;
 			}
 		}
 		
@@ -151,6 +155,7 @@ public class RTSTargetingSphere : MonoBehaviour {
 					allyList[j] = allyList[j+1];
 				}
 				allyCount--;
+				i--;
 			}
 		}
 		

@@ -264,7 +264,7 @@ public class RTSUnit : MonoBehaviour
             {
                 Retreat();
             }
-            else
+            else if (qacKillable.health > minCombatHealth)
             {
                 retreating = false;
             }
@@ -328,6 +328,7 @@ public class RTSUnit : MonoBehaviour
                 {
                     if (!chaseTarget)
                     {
+                        attackTarget = null;
                         TargetFirstYouCanFind();
                     }
                 }
@@ -440,7 +441,7 @@ public class RTSUnit : MonoBehaviour
     }
     void Damage(int dmg)
     {
-        if (call4HelpWhenHit)
+        if (call4HelpWhenHit && (attackTarget != null))
         {
             CallForHelp();
         }
@@ -569,7 +570,7 @@ public class RTSUnit : MonoBehaviour
                 anger++;
 
             }
-            else
+            else if (qacKillable.health > minCombatHealth)
             {
                 retreating = false;
             }
@@ -659,7 +660,7 @@ public class RTSUnit : MonoBehaviour
         if (wayPoint != null)
         {
             float dx = 12;
-            Vector3 randOffset = new Vector3(Random.Range(-dx, dx), transform.position.y, Random.Range(-dx, dx));
+            Vector3 randOffset = new Vector3(Random.Range(-dx, dx), 0, Random.Range(-dx, dx));
             currentPost = wayPoint.transform.position + randOffset;
             wayPoint = null;
         }
@@ -674,13 +675,13 @@ public class RTSUnit : MonoBehaviour
 
     public static Vector3 randomV3Offset(Transform t, float offset)
     {
-        float dx = 12;
-        return new Vector3(Random.Range(-dx, dx), t.position.y, Random.Range(-dx, dx));
+        float dx = offset;
+        return new Vector3(Random.Range(-dx, dx), 0, Random.Range(-dx, dx));
     }
 
     public static Vector3 randomV3Offset(float offset)
     {
-        float dx = 12;
+        float dx = offset;
         return new Vector3(Random.Range(-dx, dx), Random.Range(-dx, dx), Random.Range(-dx, dx));
     }
 

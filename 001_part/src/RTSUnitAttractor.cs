@@ -24,7 +24,7 @@ public class RTSUnitAttractor : MonoBehaviour
     {
         if (Input.GetKeyDown(trigger))
         {
-            if (commander != null)
+            if (commander != null && followTarget != null)
             {
                 commander.ListMyArmy();
                 foreach (RTSUnit unit in commander.myArmy)

@@ -40,15 +40,15 @@ public class RTSUnitSkillBeacon : MonoBehaviour{
 			}
 			
 			if(armDelay > 0){
-				armDelay -= Time.fixedDeltaTime;
+				armDelay -= Time.deltaTime;
 			}
 			
 			if(skillCastClock > 0){
-				skillCastClock -= Time.fixedDeltaTime;
+				skillCastClock -= Time.deltaTime;
 			}
 			
 			if(deathClock > 0){
-				deathClock -= Time.fixedDeltaTime;
+				deathClock -= Time.deltaTime;
 			} else {
 				Destroy(gameObject);
 			}
@@ -61,7 +61,8 @@ public class RTSUnitSkillBeacon : MonoBehaviour{
 			if(qacRTSCommandBeacon.commander != null){
 			candidateList = FilterCasters(qacRTSCommandBeacon.commander.GetMyArmyArrayList());
 			subject = qacRTSCommandBeacon.findClosestTarget(candidateList);
-			qacCaster = subject.GetComponent<RTSUnitSkillCaster>();
+			if(subject != null)
+				qacCaster = subject.GetComponent<RTSUnitSkillCaster>();
 			}
 		}
 	}

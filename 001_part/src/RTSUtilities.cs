@@ -114,7 +114,7 @@ public class RTSUtilities : MonoBehaviour {
       foreach(GameObject candidateGo in candidateList){
         float candidateDist = Vector3.Distance(candidateGo.transform.position, this.transform. position);
         distanceList.Add(candidateDist);
-        gameObjectMap.Add(candidateDist, candidateGo);
+        gameObjectMap[candidateDist] = candidateGo;
       }    
       
       // Sort and grab the last one (furthest away)

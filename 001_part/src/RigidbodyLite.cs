@@ -25,7 +25,7 @@ public class RigidbodyLite : MonoBehaviour {
 		if(moving){
 			qacCharConn.Move(velocity*Time.deltaTime);
 		}else{
-			this.qacTransform.position = new Vector3(0, 0, 0);
+			this.qacCharConn.Move(new Vector3(0, 0, 0));
 		}
 	}
 }
