@@ -78,6 +78,70 @@ public class UnitAITests
         Assert.Null(player.wayPoint);
     }
 
+    [Fact]
+    public void HurtUnitRetreatsToItsSafeZoneThoughNotOutnumbered()
+    {
+        RTSUnit player = Skirmish(10f);
+        RTSWayPoint safe = Marker<RTSWayPoint>("safe", new Vector3(-30f, 0.5f, 0f), 1f);
+        safe.neighbours = new RTSWayPoint[0];
+        player.safeZone = safe;
+        player.GetComponent<Killable>().health = 4;
+        Named("Enemy0").GetComponent<RTSUnit>().autoTarget = false;
+        Steps(30);
+        Assert.True(player.isRetreating());
+        Assert.True(player.transform.position.x < -2f);
+    }
+
+    [Fact]
+    public void NonChaserDropsATargetThatLeftItsRangeForOneInRange()
+    {
+        RTSUnit player = Skirmish(10f, 12f);
+        player.chaseTarget = false;
+        Steps(3);
+        Assert.Equal("Enemy0", player.attackTarget.name);
+        RTSUnit gone = Named("Enemy0").GetComponent<RTSUnit>();
+        gone.transform.position = gone.currentPost = new Vector3(30f, 0.5f, 0f);
+        Steps(3);
+        Assert.Equal("Enemy1", player.attackTarget.name);
+    }
+
+    [Fact]
+    public void TargetingSphereTakesTheFirstPriorityTypeAndDelistsFromAFullList()
+    {
+        RTSTargetingSphere.maxTargetCount = 2;
+        try
+        {
+            RTSUnit player = Skirmish(8f, 9f);
+            Named("Enemy0").GetComponent<RTSUnit>().unitType = "Grunt";
+            Named("Enemy1").GetComponent<RTSUnit>().unitType = "Tank";
+            player.targetPriorityList = new[] { "Tank", "Grunt" };
+            RTSTargetingSphere sphere = player.GetComponentInChildren<RTSTargetingSphere>();
+            Steps(2);
+            player.attackTarget = null;
+            sphere.TargetCheck();
+            Assert.Equal("Enemy1", player.attackTarget.name);
+
+            Object.Destroy(Named("Enemy0"));
+            Steps(1);
+            sphere.TargetCheck();
+            Assert.Equal(1, sphere.getEnemyCount());
+            Assert.Equal("Enemy1", sphere.enemyList[0].name);
+        }
+        finally { RTSTargetingSphere.maxTargetCount = 100; }
+    }
+
+    [Fact]
+    public void FollowerPostsWithinItsOffsetOfTheTargetAtItsHeight()
+    {
+        RTSUnit player = Skirmish();
+        RTSUnit leader = Host.Unit("Leader", "Team1", 0f, 20f);
+        player.followRandOffset = 2f;
+        player.followTarget = leader;
+        Steps(2);
+        Vector3 offset = player.currentPost - leader.transform.position;
+        Assert.True(Mathf.Abs(offset.x) <= 2f && Mathf.Abs(offset.z) <= 2f && offset.y == 0f, offset.ToString());
+    }
+
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
@@ -103,6 +167,12 @@ public class UnitAITests
         ArrayList near = grid.GetUnitsOn9Grid(1, 0);
         Assert.Equal(new[] { "Enemy0", "Enemy1", "Player" }, Names(near));
         Assert.Equal(new[] { "Enemy2" }, Names(grid.GetUnitsOnGrid(4, 0)));
+
+        Host.Unit("Stray", "Team2", -12f, 0f);
+        Steps(6);
+        Object.Destroy(Named("Enemy1"));
+        Steps(6);
+        Assert.Equal(new[] { "Enemy0", "Player" }, Names(grid.GetUnitsOn9Grid(1, 0)));
     }
 
     [Fact]
