@@ -37,7 +37,8 @@ public class HealingSkillSpawnTests
         Team1();
         Killable mine = Host.Unit("Mine", "Team1", -12f, 0f).GetComponent<Killable>();
         Killable theirs = Host.Unit("Theirs", "Team2", 12f, 0f).GetComponent<Killable>();
-        mine.health = theirs.health = 3;
+        Killable alsoMine = Host.Unit("AlsoMine", "Team1", -8f, 3f).GetComponent<Killable>();
+        mine.health = theirs.health = alsoMine.health = 3;
         GameObject area = new GameObject("area");
         area.AddComponent<BoxCollider>().isTrigger = true;
         area.GetComponent<BoxCollider>().size = new Vector3(40, 10, 10);
@@ -47,7 +48,25 @@ public class HealingSkillSpawnTests
         healing.healingClock = 0f;
         Steps(60);
         Assert.Equal(5, mine.health);
+        Assert.Equal(5, alsoMine.health);
         Assert.Equal(3, theirs.health);
+    }
+
+    [Fact]
+    public void HealingCubeHealsTheTeamOnceHoweverManyEnterIt()
+    {
+        Team1().allyTags = new[] { "Team1" };
+        Killable a = Host.Unit("A", "Team1", 0f, -1f).GetComponent<Killable>();
+        Killable b = Host.Unit("B", "Team1", 0f, 1f).GetComponent<Killable>();
+        a.health = b.health = 1;
+        a.maxHealth = b.maxHealth = 100;
+        GameObject cube = new GameObject("cube");
+        cube.AddComponent<BoxCollider>().isTrigger = true;
+        cube.GetComponent<BoxCollider>().size = new Vector3(6, 4, 6);
+        cube.AddComponent<HealingCube>();
+        Steps(60);
+        Assert.Equal(32, a.health + b.health);
+        Assert.True(cube == null);
     }
 
     [Fact]
@@ -77,7 +96,7 @@ public class HealingSkillSpawnTests
     }
 
     [Fact]
-    public void SkillBeaconThatFindsNoCasterThrowsWithoutStoppingTheOtherScripts()
+    public void SkillBeaconThatFindsNoCasterExpiresOnFrameTimeWithoutAnError()
     {
         RTSUnitCommander commander = Team1();
         GameObject skill = Scene.Prefab("Blast");
@@ -88,19 +107,19 @@ public class HealingSkillSpawnTests
         beacon.AddComponent<RTSUnitSkillBeacon>().skill = skill.GetComponent<RTSUnitSkill>();
         beacon.GetComponent<RTSCommandBeacon>().countdownSwitch = true;
         beacon.GetComponent<RTSCommandBeacon>().commander = commander;
-        ConstantSpin spin = new GameObject("spin").AddComponent<ConstantSpin>();
-        spin.yRotSpeed = 90;
-        Steps(50);
+        Time.deltaTime = 0.1f;
+        try { Assert.Equal("", SmallBehaviourTests.ErrorsIn(() => Steps(4))); }
+        finally { Time.deltaTime = 0.02f; }
         Assert.True(beacon == null);
-        Assert.True(Vector3.Distance(new Vector3(1, 0, 0), spin.transform.forward) < 0.01f);
     }
 
     [Fact]
-    public void FountainOnAStaticStoneStillHealsTheUnitInIt()
+    public void FountainOnAStaticStoneHealsEachUnitInIt()
     {
         Team1();
         Killable unit = Host.Unit("Hurt", "Team1", -2f, 0f).GetComponent<Killable>();
-        unit.health = 5;
+        Killable other = Host.Unit("AlsoHurt", "Team1", 0f, 3f).GetComponent<Killable>();
+        unit.health = other.health = 5;
         GameObject fountain = new GameObject("fountain");
         fountain.AddComponent<BoxCollider>().isTrigger = true;
         fountain.GetComponent<BoxCollider>().size = new Vector3(10, 4, 10);
@@ -110,6 +129,7 @@ public class HealingSkillSpawnTests
         stone.AddComponent<BoxCollider>();
         Steps(140);
         Assert.Equal(7, unit.health);
+        Assert.Equal(7, other.health);
     }
 
     [Fact]

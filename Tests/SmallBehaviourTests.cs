@@ -28,6 +28,17 @@ public class SmallBehaviourTests
         Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " vs " + actual);
     }
 
+    /// What the scripts wrote to the error output (exceptions and logged errors) while run ran.
+    public static string ErrorsIn(System.Action run)
+    {
+        System.IO.TextWriter old = System.Console.Error;
+        System.IO.StringWriter errors = new System.IO.StringWriter();
+        System.Console.SetError(errors);
+        try { run(); }
+        finally { System.Console.SetError(old); }
+        return errors.ToString();
+    }
+
     [Fact]
     public void SpinTurnsAndScaleGrowsOrShrinksToItsLimit()
     {
