@@ -39,6 +39,25 @@ public class WeaponTests
         Assert.Empty(Object.FindObjectsOfType(typeof(Projectile)));
     }
 
+    [Fact]
+    public void ControllerDrivenProjectileSkipsItsShooterAndHitsOnce()
+    {
+        Scene.Clear();
+        Killable shooter = Target("Team1", Vector3.zero).GetComponent<Killable>();
+        Killable target = Target("Team2", new Vector3(0, 0, 5)).GetComponent<Killable>();
+        shooter.health = shooter.maxHealth = target.health = target.maxHealth = 30;
+        GameObject shot = new GameObject("shot");
+        shot.AddComponent<CharacterController>().radius = 0.2f;
+        RigidbodyLite lite = shot.AddComponent<RigidbodyLite>();
+        lite.velocity = new Vector3(0, 0, 10);
+        lite.moving = true;
+        shot.AddComponent<Projectile>().myMaster = shooter.gameObject;
+        Steps(60);
+        Assert.Equal(30, shooter.health);
+        Assert.Equal(20, target.health);
+        Assert.True(shot == null);
+    }
+
     static T Shot<T>(Vector3 from) where T : MonoBehaviour, new()
     {
         GameObject shot = new GameObject("shot");
@@ -117,9 +136,14 @@ public class WeaponTests
         firewall.teamList = new[] { "team1" };
         Killable mine = Target("Team1", new Vector3(-2, 0, 0)).GetComponent<Killable>();
         Killable theirs = Target("Team2", new Vector3(2, 0, 0)).GetComponent<Killable>();
-        Steps(100);
+        Killable alsoTheirs = Target("Team2", new Vector3(2, 0, 3)).GetComponent<Killable>();
+        Steps(150);
         Assert.Equal(10, mine.health);
         Assert.Equal(8, theirs.health);
+        Assert.Equal(8, alsoTheirs.health);
+        Steps(100);
+        Assert.Equal(6, theirs.health);
+        Assert.Equal(6, alsoTheirs.health);
     }
 
     [Fact]
