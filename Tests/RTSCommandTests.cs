@@ -60,6 +60,17 @@ public class RTSCommandTests
         Assert.All(Team("Team1"), u => Assert.Same(enemy, u.attackTarget));
     }
 
+    [Fact]
+    public void CommandKeyAfterTheSelectedUnitsDiedGivesNoError()
+    {
+        Scene.Clear();
+        Host.BuildScene();
+        Run(1, 60, Host.DefaultEvents.Split(' '));
+        foreach (RTSUnit unit in Team("Team1")) Object.Destroy(unit.gameObject);
+        string errors = SmallBehaviourTests.ErrorsIn(() => Run(61, 70, new[] { "mouse@61=300,300", "down@65=Mouse0", "up@67=Mouse0" }));
+        Assert.DoesNotContain("Exception", errors);
+    }
+
     static RTSMoveCommandBeacon Beacon(RTSUnitCommander commander, int plantCounter)
     {
         RTSMoveCommandBeacon beacon = new GameObject("beacon").AddComponent<RTSMoveCommandBeacon>();
@@ -85,6 +96,12 @@ public class RTSCommandTests
         ArrayList filtered = RTSUtilities.FilterMoveCommandBeaconsByTagArrayList("Team1", all);
         Assert.Equal(new object[] { newer, older }, filtered.ToArray());
         Assert.Same(older.gameObject, newer.GetComponent<RTSCommandBeacon>().findLowestPlantCount("Team1"));
+
+        GameObject left = new GameObject("left"), right = new GameObject("right");
+        left.transform.position = new Vector3(-3, 0, 0);
+        right.transform.position = new Vector3(3, 0, 0);
+        RTSUtilities utilities = new GameObject("utilities").AddComponent<RTSUtilities>();
+        Assert.Contains(utilities.findFurthestGameObject(new ArrayList { left, right }), new[] { left, right });
     }
 
     [Fact]
@@ -113,5 +130,26 @@ public class RTSCommandTests
         Assert.Equal(2, beacons.Count);
         foreach (GameObject beacon in beacons)
             Assert.Contains(Team("Team1"), u => u.moveCommandBeacon == beacon);
+    }
+
+    [Fact]
+    public void SettingTheFormationPutsTheSlotsOnTheSquadsBeaconsPassingOtherSquads()
+    {
+        Scene.Clear();
+        Host.BuildScene();
+        RTSCursor cursor = (RTSCursor)Object.FindObjectOfType(typeof(RTSCursor));
+        RTSFormationTray tray = new GameObject("tray").AddComponent<RTSFormationTray>();
+        tray.cursor = cursor;
+        tray.commander = cursor.commander;
+        GameObject slot = new GameObject("slot");
+        slot.transform.parent = tray.transform;
+        Beacon(((RTSUnitCommander[])Object.FindObjectsOfType(typeof(RTSUnitCommander))).First(c => c != cursor.commander), 1);
+        GameObject squad = new GameObject("squad");
+        squad.transform.position = new Vector3(10, 0, 10);
+        RTSMoveCommandBeacon mine = Beacon(cursor.commander, 2);
+        mine.transform.parent = squad.transform;
+        mine.transform.localPosition = Vector3.zero;
+        Run(1, 3, new[] { "down@2=F", "up@3=F" });
+        Assert.Equal(new Vector3(10, 0, 10), slot.transform.position);
     }
 }
