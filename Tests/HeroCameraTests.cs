@@ -73,6 +73,50 @@ public class HeroCameraTests
         Assert.True(Vector3.Distance(target, cursor.transform.position) < 0.1f, cursor.transform.position.ToString());
     }
 
+    static HeroCursor_old OldCursor(GameObject skill)
+    {
+        Scene.Clear();
+        Host.BuildScene();
+        HeroCursor_old cursor = new GameObject("OldCursor").AddComponent<HeroCursor_old>();
+        cursor.actionObjA = new[] { skill };
+        cursor.actionObjB = cursor.actionObjC = new GameObject[0];
+        cursor.anchor = Host.Unit("Hero", "Team1", 0f, -10f).transform;
+        cursor.terrainMask = 1 << 8;
+        cursor.inWorldGuiMask = 1 << 5;
+        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(12f, 0f, 7f));
+        Steps(1);
+        return cursor;
+    }
+
+    [Fact]
+    public void OldHeroCursorCastsASelectedSkillOnSelectAndOncePerPressAsItsAnchor()
+    {
+        GameObject skill = Scene.Prefab("Bolt");
+        skill.AddComponent<RTSUnitSkill>().castOnSelect = true;
+        skill.GetComponent<RTSUnitSkill>().continuousCast = false;
+        HeroCursor_old cursor = OldCursor(skill);
+        Assert.DoesNotContain("Exception", SmallBehaviourTests.ErrorsIn(() => cursor.SendMessage("ChangeActionModeA", 0)));
+        Input.Press(KeyCode.Mouse0);
+        Steps(6);
+        Input.Release(KeyCode.Mouse0);
+        RTSUnitSkill[] cast = (RTSUnitSkill[])Object.FindObjectsOfType(typeof(RTSUnitSkill));
+        Assert.Equal(2, cast.Length);
+        Assert.All(cast, s => Assert.Same(cursor.anchor.gameObject, s.caster));
+        Assert.Null(skill.GetComponent<RTSUnitSkill>().caster);
+    }
+
+    [Fact]
+    public void OldHeroCursorKeepsItsDefaultCursorThroughKeyReleases()
+    {
+        HeroCursor_old cursor = OldCursor(Scene.Prefab("Empty"));
+        cursor.defaultCursor = new GameObject("default");
+        cursor.cursor = new GameObject("skill cursor");
+        Click(KeyCode.Mouse0, Input.mousePosition);
+        Click(KeyCode.Mouse0, Input.mousePosition);
+        Assert.False(cursor.defaultCursor == null);
+        Assert.Same(cursor.defaultCursor, cursor.cursor);
+    }
+
     [Fact]
     public void DotACursorSwitchesBetweenHeroAndMinionCursors()
     {
@@ -98,6 +142,8 @@ public class HeroCameraTests
         Assert.True(dota.wasdMode);
         Assert.False(hero.active);
         Assert.True(minions.active);
+        dota.heroCursor = null;
+        Assert.DoesNotContain("DotACursor", SmallBehaviourTests.ErrorsIn(() => Steps(1)));
     }
 
     [Fact]

@@ -200,7 +200,11 @@ public class HeroCursor_old : MonoBehaviour
                     default:                        
                         if (anchor != null)
                         {
-                            if (Input.GetKeyDown(commandKeyA)) actionASwitch = true;
+                            if (Input.GetKeyDown(commandKeyA))
+                            {
+                                actionASwitch = true;
+                                prevActionASwitch = false;
+                            }
                             CastPower(ref cooldownClockA, ref actionObjA, ref actionModeA, ref actionASwitch, ref prevActionASwitch, hit.point);
                         }
                         break;
