@@ -85,6 +85,11 @@ public class LevelBuilderTests
 
         Click(KeyCode.Mouse1, new Vector3(6, 0, -9));
         Assert.Empty(Placed());
+
+        Object.Destroy(ground);
+        Scene.Step();
+        Click(KeyCode.Mouse0, new Vector3(6, 0, -9));
+        Assert.Empty(Placed());
     }
 
     [Theory]
