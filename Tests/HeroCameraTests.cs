@@ -73,6 +73,30 @@ public class HeroCameraTests
         Assert.True(Vector3.Distance(target, cursor.transform.position) < 0.1f, cursor.transform.position.ToString());
     }
 
+    [Fact]
+    public void BoxSelectionStaysWithTheMinionCommanderAndTheActionKeysKeepTheirOwnSwitches()
+    {
+        HeroCursor cursor;
+        HeroScene(out cursor);
+        RTSCursor minions = (RTSCursor)Object.FindObjectOfType(typeof(RTSCursor));
+        minions.active = false;
+        cursor.heroData.minionCommander = minions.commander;
+        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(-25f, 0f, -5f));
+        Input.Press(KeyCode.Mouse0);
+        Steps(1);
+        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(-15f, 0f, 5f));
+        Steps(1);
+        Input.Release(KeyCode.Mouse0);
+        Steps(3);
+        Assert.Equal(3, minions.commander.selectedUnits.Count);
+
+        GameObject beacon = Scene.Prefab("beacon");
+        beacon.AddComponent<RTSCommandBeacon>();
+        cursor.inputParameters.actionObjB = new[] { beacon };
+        cursor.ChangeActionMode(1, 0);
+        Assert.Equal(new[] { false, true, false }, cursor.inputParameters.actionSwitches);
+    }
+
     static HeroCursor_old OldCursor(GameObject skill)
     {
         Scene.Clear();

@@ -541,7 +541,7 @@ public class RTSCursor : MonoBehaviour
 			selectedUnits.RemoveAt(0);
 			
 		}
-		selectedUnits = toReturn;
+		selectedUnits.AddRange(toReturn);
 	}
 	
 	public void DelistDeadBeacons()
