@@ -104,17 +104,24 @@ public class RTSCommandTests
         Assert.Contains(utilities.findFurthestGameObject(new ArrayList { left, right }), new[] { left, right });
     }
 
-    [Fact]
-    public void FormationTrayGivesEachSlotABeaconThatTakesAUnit()
+    /// A formation tray for the host scene's cursor and its commander.
+    static RTSFormationTray HostSceneTray()
     {
         Scene.Clear();
         Host.BuildScene();
         RTSCursor cursor = (RTSCursor)Object.FindObjectOfType(typeof(RTSCursor));
         RTSFormationTray tray = new GameObject("tray").AddComponent<RTSFormationTray>();
-        tray.transform.position = new Vector3(-20, 0, 10);
         tray.cursor = cursor;
         tray.commander = cursor.commander;
-        tray.moveCommandBeacon = cursor.moveCommandBeacon;
+        return tray;
+    }
+
+    [Fact]
+    public void FormationTrayGivesEachSlotABeaconThatTakesAUnit()
+    {
+        RTSFormationTray tray = HostSceneTray();
+        tray.transform.position = new Vector3(-20, 0, 10);
+        tray.moveCommandBeacon = tray.cursor.moveCommandBeacon;
         tray.spawnMode = true;
         tray.spawnKey = KeyCode.Space;
         foreach (float x in new[] { -3f, 3f })
@@ -135,18 +142,13 @@ public class RTSCommandTests
     [Fact]
     public void SettingTheFormationPutsTheSlotsOnTheSquadsBeaconsPassingOtherSquads()
     {
-        Scene.Clear();
-        Host.BuildScene();
-        RTSCursor cursor = (RTSCursor)Object.FindObjectOfType(typeof(RTSCursor));
-        RTSFormationTray tray = new GameObject("tray").AddComponent<RTSFormationTray>();
-        tray.cursor = cursor;
-        tray.commander = cursor.commander;
+        RTSFormationTray tray = HostSceneTray();
         GameObject slot = new GameObject("slot");
         slot.transform.parent = tray.transform;
-        Beacon(((RTSUnitCommander[])Object.FindObjectsOfType(typeof(RTSUnitCommander))).First(c => c != cursor.commander), 1);
+        Beacon(((RTSUnitCommander[])Object.FindObjectsOfType(typeof(RTSUnitCommander))).First(c => c != tray.commander), 1);
         GameObject squad = new GameObject("squad");
         squad.transform.position = new Vector3(10, 0, 10);
-        RTSMoveCommandBeacon mine = Beacon(cursor.commander, 2);
+        RTSMoveCommandBeacon mine = Beacon(tray.commander, 2);
         mine.transform.parent = squad.transform;
         mine.transform.localPosition = Vector3.zero;
         Run(1, 3, new[] { "down@2=F", "up@3=F" });
