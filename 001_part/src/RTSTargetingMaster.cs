@@ -9,7 +9,7 @@ public class RTSTargetingMaster : MonoBehaviour {
 	private int unitCount;
 	private int targetingSphereCount;
 	private int unitIndex;
-	private int targetingShereIndex;
+	private int targetingSphereIndex;
 	private int perFrameTargetAssignments = 5;
 	
 	// Use this for initialization
@@ -30,7 +30,7 @@ public class RTSTargetingMaster : MonoBehaviour {
 			unitCount = units.Length;
 			targetingSphereCount = targetingSpheres.Length;
 			unitIndex = 0;
-			targetingShereIndex = 0;
+			targetingSphereIndex = 0;
 			refreshClock = refreshInterval;
 		}
 		refreshClock -= Time.fixedDeltaTime;
@@ -42,10 +42,10 @@ public class RTSTargetingMaster : MonoBehaviour {
 				units[unitIndex].TargetCheck();
 			unitIndex++;
 		}
-		for(int i = 0; i < perFrameTargetAssignments && targetingShereIndex < targetingSpheres.Length; i++){
-			if(targetingSpheres[targetingShereIndex] != null)
-				targetingSpheres[targetingShereIndex].TargetCheck();
-			targetingShereIndex++;
+		for(int i = 0; i < perFrameTargetAssignments && targetingSphereIndex < targetingSpheres.Length; i++){
+			if(targetingSpheres[targetingSphereIndex] != null)
+				targetingSpheres[targetingSphereIndex].TargetCheck();
+			targetingSphereIndex++;
 		}
 	}
 }

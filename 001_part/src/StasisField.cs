@@ -5,10 +5,10 @@ public class StasisField : MonoBehaviour {
 
 	public float CurrentTime;
 	public float MaxTime =100;
-	private	List<Collider> InSTatis;
+	private	List<Collider> InStasis;
 	public bool bActivated;
 	void Start () {
-		InSTatis=new List<Collider>();
+		InStasis=new List<Collider>();
 	renderer.enabled=false;
 	}
 	
@@ -40,7 +40,7 @@ public class StasisField : MonoBehaviour {
 		{
 			if(other.gameObject.CompareTag("Team2"))
 			{
-				InSTatis.Add(other);
+				InStasis.Add(other);
 				RTSUnit qacRTSUnit =other.gameObject.GetComponent<RTSUnit>();
 				qacRTSUnit.maxAttackRange= 0;
 				NavMeshAgent qacAgent = other.gameObject.GetComponent<NavMeshAgent>();
@@ -50,13 +50,13 @@ public class StasisField : MonoBehaviour {
 	}
 	
 	void OnEnd(){
-		for(int i =0;i<InSTatis.Count;i++)
+		for(int i =0;i<InStasis.Count;i++)
 		{
-			if(InSTatis[i] !=null)
+			if(InStasis[i] !=null)
 			{
-				RTSUnit qacRTSUnit =InSTatis[i].gameObject.GetComponent<RTSUnit>();
+				RTSUnit qacRTSUnit =InStasis[i].gameObject.GetComponent<RTSUnit>();
 				qacRTSUnit.maxAttackRange= 20;
-				NavMeshAgent qacAgent = InSTatis[i].gameObject.GetComponent<NavMeshAgent>();
+				NavMeshAgent qacAgent = InStasis[i].gameObject.GetComponent<NavMeshAgent>();
 				qacAgent.speed=12;
 
 			}

@@ -38,17 +38,17 @@ public class TextMeshPropagateText : MonoBehaviour {
 		SyncText(qacTextMesh);
 	}
 	
-	private void SyncText(TextMesh scd){
-		if(scd != null)
+	private void SyncText(TextMesh sourceMesh){
+		if(sourceMesh != null)
 		{
-			foreach(Transform child in scd.transform)
+			foreach(Transform child in sourceMesh.transform)
 			{
 				TextMesh tempMesh = child.GetComponent<TextMesh>();
 				//IF It HAS A TEXT MESH- PROPAGATE
 				if(tempMesh != null)
 				{
-					tempMesh.text = scd.text;
-					tempMesh.fontSize = scd.fontSize;
+					tempMesh.text = sourceMesh.text;
+					tempMesh.fontSize = sourceMesh.fontSize;
 					SyncText(tempMesh);
 				}
 			}

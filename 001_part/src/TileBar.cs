@@ -18,7 +18,7 @@ public class TileBar : MonoBehaviour {
 			
 		}
 		
-		PoupateTilebBar();
+		PopulateTileBar();
 	}
 	
 	// Update is called once per frame
@@ -26,7 +26,7 @@ public class TileBar : MonoBehaviour {
 	
 	}
 	
-	void PoupateTilebBar(){
+	void PopulateTileBar(){
 		if (tileMaster != null){
 			for(int i = 0; i < tileMaster.tileTypes.Length; i ++){
 				if(tileMaster.tileTypes[i] != null){
@@ -39,11 +39,11 @@ public class TileBar : MonoBehaviour {
 					
 					
 					GameObject tempTile = (GameObject)GameObject.Instantiate(tileMaster.tileTypes[i], tempPos, tempRot);
-					Tile tempSCD = tempTile.GetComponent<Tile>();
-					float tempScale = tempSCD.previewScale;
+					Tile tempTileScript = tempTile.GetComponent<Tile>();
+					float tempScale = tempTileScript.previewScale;
 					
-					tempSCD.inMenu = true;
-					tempSCD.tileTypeNumber = i;
+					tempTileScript.inMenu = true;
+					tempTileScript.tileTypeNumber = i;
 					
 					tempTile.transform.localScale = new Vector3(tempScale,tempScale,tempScale);
 					tempTile.transform.parent = transform;

@@ -85,18 +85,18 @@ public class TileMaster : MonoBehaviour {
 		}
 		
 		// Write tile data, one line per tile
-		foreach(Tile sd in allTiles){
+		foreach(Tile tile in allTiles){
 			
-			if(!sd.inMenu){
+			if(!tile.inMenu){
 				
 			
-				Vector3 currentWallPos = sd.transform.position;
+				Vector3 currentWallPos = tile.transform.position;
 				
 				
 				// One line per tile, such as ttn:2;x:3;y:0;z:-6: the type index, then the world
 				// position, in the form LoadLevel parses.
 				writer.WriteLine  (
-					"ttn:" + sd.tileTypeNumber + 
+					"ttn:" + tile.tileTypeNumber + 
 					";x:"+currentWallPos.x+
 					";y:"+currentWallPos.y+
 					";z:"+currentWallPos.z
