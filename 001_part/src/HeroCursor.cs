@@ -503,27 +503,27 @@ public class HeroCursor : MonoBehaviour
 					foreach(RTSUnit unit in heroData.minionCommander.myArmy)
 					{
 						
-						Vector3 biasTransform = Camera.mainCamera.WorldToScreenPoint(unit.qacTransform.position);
+						Vector3 unitPointOnScreen = Camera.mainCamera.WorldToScreenPoint(unit.qacTransform.position);
 						
-						if( ((int)biasTransform.x >= mousedownScreenX && //right drag
-						     (int)biasTransform.x <= mouseupScreenX &&
-						     (int)biasTransform.y <= mousedownScreenY &&
-						     (int)biasTransform.y >= mouseupScreenY) ||
+						if( ((int)unitPointOnScreen.x >= mousedownScreenX && //right drag
+						     (int)unitPointOnScreen.x <= mouseupScreenX &&
+						     (int)unitPointOnScreen.y <= mousedownScreenY &&
+						     (int)unitPointOnScreen.y >= mouseupScreenY) ||
 						   
-						   ((int)biasTransform.x <= mousedownScreenX && //left drag
-						    (int)biasTransform.x >= mouseupScreenX &&
-						    (int)biasTransform.y >= mousedownScreenY &&
-						    (int)biasTransform.y <= mouseupScreenY) ||
+						   ((int)unitPointOnScreen.x <= mousedownScreenX && //left drag
+						    (int)unitPointOnScreen.x >= mouseupScreenX &&
+						    (int)unitPointOnScreen.y >= mousedownScreenY &&
+						    (int)unitPointOnScreen.y <= mouseupScreenY) ||
 						   
-						   ((int)biasTransform.x <= mousedownScreenX && //left up
-						    (int)biasTransform.x >= mouseupScreenX &&
-						    (int)biasTransform.y <= mousedownScreenY &&
-						    (int)biasTransform.y >= mouseupScreenY) ||
+						   ((int)unitPointOnScreen.x <= mousedownScreenX && //left up
+						    (int)unitPointOnScreen.x >= mouseupScreenX &&
+						    (int)unitPointOnScreen.y <= mousedownScreenY &&
+						    (int)unitPointOnScreen.y >= mouseupScreenY) ||
 						    
-						  ((int)biasTransform.x >= mousedownScreenX && //right up
-						   (int)biasTransform.x <= mouseupScreenX &&
-						   (int)biasTransform.y >= mousedownScreenY &&
-						   (int)biasTransform.y <= mouseupScreenY) )
+						  ((int)unitPointOnScreen.x >= mousedownScreenX && //right up
+						   (int)unitPointOnScreen.x <= mouseupScreenX &&
+						   (int)unitPointOnScreen.y >= mousedownScreenY &&
+						   (int)unitPointOnScreen.y <= mouseupScreenY) )
 						{
 							Debug.Log("InTheBox: " + unit.name);
 							
