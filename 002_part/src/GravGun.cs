@@ -15,16 +15,16 @@ public class GravGun : MonoBehaviour {
         bool fire1 = Input.GetButtonDown("Fire1");
 
         if (fire1) {
-            RaycastHit check = new RaycastHit();
+            RaycastHit hit;
             //Raycast to see if we hit a rigidbody
-            Rigidbody f = null;
+            Rigidbody hitBody = null;
 
-            if (Physics.Raycast(transform.position, transform.forward, out check, range)) f = check.rigidbody;
+            if (Physics.Raycast(transform.position, transform.forward, out hit, range)) hitBody = hit.rigidbody;
 
-            if (f == null) return;
+            if (hitBody == null) return;
 
-            f.AddForceAtPosition(transform.forward * power, check.point);
-            f.transform.root.gameObject.SendMessage("SetLastShooter", myMaster, SendMessageOptions.DontRequireReceiver);
+            hitBody.AddForceAtPosition(transform.forward * power, hit.point);
+            hitBody.transform.root.gameObject.SendMessage("SetLastShooter", myMaster, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

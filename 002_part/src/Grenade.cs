@@ -9,8 +9,8 @@ public class Grenade : MonoBehaviour {
     public int damage = 10;
 
     public void OnCollisionEnter(Collision collision) {
-        GameObject c = (GameObject)Instantiate(explosion);
-        c.transform.position = transform.position;
+        GameObject bang = (GameObject)Instantiate(explosion);
+        bang.transform.position = transform.position;
         GameObject target = collision.gameObject;
         target.SendMessage("Damage", damage, SendMessageOptions.DontRequireReceiver);
 

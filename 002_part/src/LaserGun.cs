@@ -22,22 +22,22 @@ public class LaserGun : MonoBehaviour {
         //creatively name our fire button
         bool fire1 = Input.GetButtonDown("Fire1");
 
-        //if we press the fire button, we season the counter
+        //if we press the fire button, we raise the counter
         if (fire1)
         {
-            RaycastHit f = new RaycastHit();
+            RaycastHit hit;
             beamCounter += pulsePeriod;
 
-            Rigidbody h = null;
+            Rigidbody hitBody = null;
 
             //if we hit something...
-            if (Physics.Raycast(transform.position, transform.forward, out f, range)) h = f.rigidbody;
+            if (Physics.Raycast(transform.position, transform.forward, out hit, range)) hitBody = hit.rigidbody;
 
-            if (h == null) return;
+            if (hitBody == null) return;
 
-            h.AddForceAtPosition(transform.forward * power, f.point);
-            h.SendMessage("Damage", damage, SendMessageOptions.DontRequireReceiver);
-            h.transform.root.gameObject.SendMessage("SetLastShooter", myMaster, SendMessageOptions.DontRequireReceiver);
+            hitBody.AddForceAtPosition(transform.forward * power, hit.point);
+            hitBody.SendMessage("Damage", damage, SendMessageOptions.DontRequireReceiver);
+            hitBody.transform.root.gameObject.SendMessage("SetLastShooter", myMaster, SendMessageOptions.DontRequireReceiver);
         }
         else {
             //if we are not firing, decrement the counter
