@@ -156,8 +156,7 @@ public class AnalyticsMaster : MonoBehaviour {
 	/// </summary>
 	public void WriteSummaryLine(string newDescription){				
 		StreamWriter writer = new StreamWriter(logDirectory +"//"+ summaryLog, true);
-		string writeTxt = newDescription;
-		writer.WriteLine(writeTxt);
+		writer.WriteLine(newDescription);
 		writer.Close();		
 	}
 	

@@ -53,7 +53,7 @@ public class HealingFountain : MonoBehaviour {
 	{
 		if (healSearchClock <=0)
 		{
-			Killable killable = other.gameObject.GetComponent<Killable>() as Killable;
+			Killable killable = other.gameObject.GetComponent<Killable>();
 			if (killable !=null)
 			{
 				killable.health += healValue; 
@@ -85,7 +85,7 @@ public class HealingFountain : MonoBehaviour {
 				{
 					if (go != null && go.tag == healingTag)
 					{
-						killable = go.GetComponent<Killable>() as Killable;
+						killable = go.GetComponent<Killable>();
 						killable.health += healValue; 
 					}
 				}	

@@ -227,7 +227,7 @@ public class HeroCursor : MonoBehaviour
 	
 	private void SpawnCursor(ref GameObject[] actionObj, ref int actionMode, ref bool actionSwitch)
 	{
-		Ray guiDetectionRay = new Ray();
+		Ray guiDetectionRay;
 		if(unitDetection.HUDCam != null)
 		{
 			guiDetectionRay = unitDetection.HUDCam.ScreenPointToRay(Input.mousePosition);
@@ -283,8 +283,8 @@ public class HeroCursor : MonoBehaviour
 	
 	void CheckMouseClicks()
 	{
-		Ray detectionRay = new Ray();
-		Ray guiDetectionRay = new Ray();
+		Ray detectionRay;
+		Ray guiDetectionRay;
 		
 		if(unitDetection.paintGun == null)
 		{
@@ -669,9 +669,7 @@ public class HeroCursor : MonoBehaviour
 	
 	private void HugTerrain()
 	{
-		Ray terrainHugRay = new Ray();
-		
-		terrainHugRay = new Ray(transform.position, Vector3.down);
+		Ray terrainHugRay = new Ray(transform.position, Vector3.down);
 		RaycastHit terrainHugRayHit;
 		if(Physics.Raycast(terrainHugRay, out terrainHugRayHit, unitDetection.raycastLength, unitDetection.terrainMask.value))
 		{

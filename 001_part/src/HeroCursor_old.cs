@@ -104,7 +104,7 @@ public class HeroCursor_old : MonoBehaviour
         if (unitSkill.castOnSelect)
         {
             actionASwitch = true;
-            Ray ray = new Ray();
+            Ray ray;
             Debug.Log(unitSkill.cursor);
 
             if(paintGun == null)
@@ -170,7 +170,7 @@ public class HeroCursor_old : MonoBehaviour
 
     void CheckMouseClicks()
     {
-        Ray ray = new Ray();
+        Ray ray;
 
         if (paintGun == null)
         {
@@ -294,7 +294,6 @@ public class HeroCursor_old : MonoBehaviour
                 }
             }
 
-            Vector3 camPos = Camera.mainCamera.transform.position;
             Quaternion camRot = Camera.mainCamera.transform.rotation;
 
             move = Vector3.ClampMagnitude(move, anchorDistanceLimit);

@@ -57,7 +57,7 @@ public class Killable : MonoBehaviour
 			if(deathFX != null)
 			{
 				//death effects
-				GameObject deathEffect = (GameObject)Instantiate(deathFX, transform.position, transform.rotation);
+				Instantiate(deathFX, transform.position, transform.rotation);
 			}
 			
 			foreach(GameObject spawnObject in deathSpawnList)
@@ -97,7 +97,7 @@ public class Killable : MonoBehaviour
 		if(hitFX != null)
 		{
 			//Damage effects
-			GameObject hitEffect = (GameObject)Instantiate(hitFX, transform.position, transform.rotation);
+			Instantiate(hitFX, transform.position, transform.rotation);
 		}
 	}
 }

@@ -44,9 +44,7 @@ public class LevelBuilderCursor : MonoBehaviour
 
     void  CheckInput()
     {
-        Ray ray = new Ray();
-
-        ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
         RaycastHit terrainHit, inWorldGuiHit;
 

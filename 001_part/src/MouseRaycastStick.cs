@@ -17,10 +17,7 @@ public class MouseRaycastStick : MonoBehaviour
 	void Update () 
 	{
 		//create a new ray from the mouse position on the screen
-		Ray mouseRay;
-		mouseRay = new Ray();
-		
-		mouseRay = camera.ScreenPointToRay(Input.mousePosition);
+		Ray mouseRay = camera.ScreenPointToRay(Input.mousePosition);
 		
 		//data storage for raycast
 		RaycastHit hitInfo;

@@ -88,7 +88,7 @@ public class RTSCursor : MonoBehaviour
 	
 	private void OldMethod()
 	{
-		Ray ray = new Ray();
+		Ray ray;
 		inWorldGUI = false;
 		if (paintGun == null)
 		{
@@ -182,7 +182,7 @@ public class RTSCursor : MonoBehaviour
 	
 	private void MattsMethod()
 	{
-		Ray ray = new Ray();
+		Ray ray;
 		inWorldGUI = false;
 		if (paintGun == null)
 		{

@@ -22,7 +22,7 @@ public class RTSFormationTray : MonoBehaviour
 	
 	//the offset from the anchor to the tray
 	//the tray will remain relative to the anchor based on this offset
-	public UnityEngine.Vector3 offset;
+	public Vector3 offset;
 	
 	//if true, the offset above can be controlled by a local coordinate controller
 	//this means WASD keys plus Numpad inputs can move the tray based on a vector relative to the anchor
@@ -363,7 +363,6 @@ public class RTSFormationTray : MonoBehaviour
 			directionVector = Vector3.ClampMagnitude(directionVector, anchorDistanceLimit);
 			
 			//change directional relative to camera rotation 
-			Vector3 unitCamPos = Camera.mainCamera.transform.position;
 			Quaternion unitCamRot = Camera.mainCamera.transform.rotation;
 			
 			//translate movements relative to grabbed camera's rotation

@@ -175,7 +175,7 @@ public class RTSMoveCommandBeacon : MonoBehaviour {
 	
 	void findSubject(){
 		if(subject == null && commander != null){
-			ArrayList candidateList = new ArrayList();;
+			ArrayList candidateList = new ArrayList();
 			
 			if(commander.selectedUnits.Count == 0) {
 				GameObject[] subjList = GameObject.FindGameObjectsWithTag(commander.unitTag);

@@ -276,7 +276,7 @@ public class RTSUnit : MonoBehaviour
         {
             if ((qacTargetingSphere.getEnemyThreatRating() - threatRating - qacTargetingSphere.getAllyThreatRating()) >= bravery)
             {
-                return true; ;
+                return true;
             }
             else
             {

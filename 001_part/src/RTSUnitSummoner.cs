@@ -45,7 +45,7 @@ public class RTSUnitSummoner : MonoBehaviour {
 		Debug.Log("Spawning a MoveBeacon!!");
 		if(commander !=null){
 			// Spawn at every army unit possisted by commander
-			float spreadDistance = (float)commander.myArmy.Length;
+			float spreadDistance = commander.myArmy.Length;
 			RTSUnit[] army = commander.myArmy;
 			foreach(RTSUnit unit in army){
                 Vector3 spawnSpread = new Vector3(Random.Range(-(spreadDistance * spreadCoefficient), spreadDistance * spreadCoefficient), 0, Random.Range(-(spreadDistance * spreadCoefficient), spreadDistance * spreadCoefficient));
@@ -62,12 +62,10 @@ public class RTSUnitSummoner : MonoBehaviour {
 		if(moveCommandBeacon !=null){
 			GameObject beacon = (GameObject)Instantiate(moveCommandBeacon, location, transform.rotation);
 			beacon.GetComponent<RTSMoveCommandBeacon>().searchMode = searchMode;
-			beacon.GetComponent<RTSMoveCommandBeacon>().searchMode = searchMode;
             // These beacons get a fixed plantCounter rather than one drawn from a counter
             // sequence.
             beacon.GetComponent<RTSCommandBeacon>().plantCounter = 3200000;
 			if(commander != null){
-				beacon.GetComponent<RTSMoveCommandBeacon>().commander = commander;
 				beacon.GetComponent<RTSMoveCommandBeacon>().commander = commander;
 				// The beacon is hidden only when a commander is assigned; otherwise it stays
 				// visible.

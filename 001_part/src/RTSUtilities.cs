@@ -122,7 +122,7 @@ public class RTSUtilities : MonoBehaviour {
       // if we have a list
       if(distanceList.Count > 0){
 	float searchValue = (float)distanceList[(distanceList.Count)-1];
-        return (GameObject)gameObjectMap[searchValue];
+        return gameObjectMap[searchValue];
       }else{
         return null;
       }

@@ -155,7 +155,7 @@ public class TileMaster : MonoBehaviour {
 				Vector3 instantVec = new Vector3(xpos,ypos,zpos);
 				// A type number outside tileTypes throws here. Each new tile takes this object's
 				// rotation.
-				GameObject newTile = (GameObject)GameObject.Instantiate(this.tileTypes[tileTypeNumber], instantVec, this.transform.rotation);
+				GameObject.Instantiate(this.tileTypes[tileTypeNumber], instantVec, this.transform.rotation);
 			}
 			reader.Close();
 			

@@ -41,7 +41,6 @@ public class WASDPan : MonoBehaviour {
 		}
 		
 		if(relativeToCamera){
-			Vector3 camPos = Camera.mainCamera.transform.position;
 			Quaternion camRot = Camera.mainCamera.transform.rotation;
 			// Keeping only the y and w parts of the camera's rotation turns this object to the
 			// camera's heading about the vertical axis. The local Translate below then pans along
