@@ -273,7 +273,7 @@ public class RTSFormationTray : MonoBehaviour
 			if(spawner != null && spawner.myBeacon == null)
 			{
 				//plant the beacon on the cursor
-				GameObject planted = cursor.PlantMoveBeacon(2,newTransform.position);
+				GameObject planted = cursor.PlantMoveBeacon((int)SearchModes.Furthest,newTransform.position);
 				
 				//get both beacon components (this might be redundant)
 				RTSMoveCommandBeacon beacon = planted.GetComponent<RTSMoveCommandBeacon>();
@@ -282,8 +282,8 @@ public class RTSFormationTray : MonoBehaviour
 				//the beacon must be persistent for this to work
 				mover.persistent = true;
 				//the beacon must have a valid search mode
-				beacon.searchMode = 1;
-				mover.searchMode = 1;
+				beacon.searchMode = (int)SearchModes.Closest;
+				mover.searchMode = (int)SearchModes.Closest;
 				//the beacon must have a new subject
 				mover.findSubjectSwitch = true;
 				
