@@ -64,14 +64,14 @@ public class RTSUnitSkillCaster : MonoBehaviour {
 	
 	public void CastSkill(Vector3 castPoint){
 		GameObject instance = skills[skillMode];
-		RTSUnitSkill instanceOfInstance = instance.GetComponent<RTSUnitSkill>();
-		if(instanceOfInstance != null && instanceOfInstance.castingCost <= mana && cooldownClocks[skillMode] <= 0.0f)
+		RTSUnitSkill prefabSkill = instance.GetComponent<RTSUnitSkill>();
+		if(prefabSkill != null && prefabSkill.castingCost <= mana && cooldownClocks[skillMode] <= 0.0f)
 		{
 			instance = (GameObject)Instantiate(skills[skillMode], castPoint, transform.rotation);
 			RTSUnitSkill skill = instance.GetComponent<RTSUnitSkill>();
 			skill.caster = gameObject;
-			mana -= instanceOfInstance.castingCost;
-			cooldownClocks[skillMode] = instanceOfInstance.cooldown;
+			mana -= prefabSkill.castingCost;
+			cooldownClocks[skillMode] = prefabSkill.cooldown;
 			if(qacRTSUnit.heroCursor != null)
 				skill.cursor = qacRTSUnit.heroCursor;
 		}
