@@ -105,7 +105,7 @@ public class MGrid_dict : MonoBehaviour {
 		for(int i=start; i<length; i+=gridSize)
 		{
 			Vector3 v1 = new Vector3(i, transform.position.y, -gridSize);
-			Vector3 v2 = new Vector3(i, transform.position.y, (float)length);
+			Vector3 v2 = new Vector3(i, transform.position.y, length);
 			Vector3 v3 = new Vector3(-gridSize, transform.position.y, i);
 			Vector3 v4 = new Vector3(length, transform.position.y, i);
 			Gizmos.DrawLine(v1, v2);

@@ -33,7 +33,7 @@ public class TileBar : MonoBehaviour {
 					Vector3 tempPos = this.transform.position;
 					// Spacing follows the array index, so a null entry leaves a gap. With the
 					// defaults, index 3 sits at 3*0.45-2 = -0.65 along x.
-					tempPos += new Vector3 ((float)i*xInterval + xOffset,0.0f,0.0f); 
+					tempPos += new Vector3 (i*xInterval + xOffset,0.0f,0.0f); 
 					
 					Quaternion tempRot = new Quaternion (0,0,0, this.transform.rotation.w);
 					
