@@ -46,10 +46,10 @@ public class DotACursor : MonoBehaviour {
 					heroCursor.active = heroMoveClickMode; //Set to true or false.
 					minionCursor.active = true;
 				}
-			}
 
-			if(heroCursor != null && minionCursor != null && heroCursor.selectedUnits.Count > 0){
-				minionCursor.selectedUnits = heroCursor.selectedUnits;
+				if(heroCursor.selectedUnits.Count > 0){
+					minionCursor.selectedUnits = heroCursor.selectedUnits;
+				}
 			}
 		}else {
 			idleTimer -= Time.deltaTime;
