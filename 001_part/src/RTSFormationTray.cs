@@ -151,13 +151,9 @@ public class RTSFormationTray : MonoBehaviour
 				while(c < beacons.Length && beacons[c] != null && beacons[c].commander != commander) c++;
 				if(c < beacons.Length && beacons[c] != null)
 				{
-					//check if beacon belongs to the same squad as we do
-					if(beacons[c].commander == commander)
-					{
-						//set current position
-						child.transform.position = beacons[c].transform.position;
-						c++;
-					}
+					//set current position
+					child.transform.position = beacons[c].transform.position;
+					c++;
 				}
 				//if there are no more beacons to use, stop
 				else
